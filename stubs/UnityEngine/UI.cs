@@ -115,7 +115,16 @@ namespace UnityEngine.SceneManagement
             pending = sceneBuildIndex;
         }
 
-        public static void LoadScene(string sceneName) => LoadScene(Array.IndexOf(EngineLoop.scenes, sceneName) is int i && i >= 0 ? i : int.MaxValue);
+        public static void LoadScene(string sceneName)
+        {
+            int index = Array.IndexOf(EngineLoop.scenes, sceneName);
+            if (index < 0)
+            {
+                Debug.LogError("Scene '" + sceneName + "' is not in the build's scene list");
+                return;
+            }
+            pending = index;
+        }
 
         internal static void Raise(Scene s) => sceneLoaded?.Invoke(s, LoadSceneMode.Single);
     }
