@@ -53,7 +53,7 @@ public class ResolutionSetter : MonoBehaviour
 
             // The match is recorded only the first time. After that, setResolution keeps
             // currentResIndex up to date.
-            if (firstTime && resolutions[i].Equals(Screen.currentResolution))
+            if (firstTime && resolutions[i].width == Screen.currentResolution.width && resolutions[i].height == Screen.currentResolution.height)
             {
                 currentResIndex = i;
             }
