@@ -149,6 +149,8 @@ public class PauseGame : MonoBehaviour
         Burrow.burrowTimer = 0;
         PlayerHealth.health = 0;
         ActiveItem.currentCooldown = 0;
+        // Until the menu loads, the zeroed health must not read as a death that stops time again.
+        ph.enabled = false;
 
         // End
 
