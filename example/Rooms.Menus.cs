@@ -48,9 +48,9 @@ public static partial class Rooms
         MenuUi("DifficultyDropper", panel, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>().AddOptions(new() { "Nightmare", "Classic", "Easy", "Super Easy" });
         MenuUi("Description", panel, typeof(TMP_Text));
         MenuUi("ResolutionDropper", panel, typeof(TMP_Dropdown));
-        MenuUi("FullScreenToggler", panel, typeof(Toggle));
+        MenuUi("FullScreenToggler", panel, typeof(Toggle)).GetComponent<Toggle>().isOn = true;
         MenuUi("VolumeSlider", panel, typeof(Slider));
-        MenuUi("MusicToggler", panel, typeof(Toggle), typeof(VolumeFinder));
+        MenuUi("MusicToggler", panel, typeof(Toggle), typeof(VolumeFinder)).GetComponent<Toggle>().isOn = true;
         MenuFonts();
     }
 

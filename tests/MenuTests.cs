@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -104,15 +103,17 @@ public class MenuTests : FlowTest
     }
 
     [Fact]
-    public void FirstResolutionMenuGoesFullscreenAndShowsTheScreensSizeWhenOpenedAgain()
+    public void FirstResolutionMenuGoesFullscreenAndWhenOpenedAgainShowsTheScreen()
     {
         Screen.fullScreen = false;
         Menu();
         Assert.True(Screen.fullScreen);
+        Find<Toggle>("FullScreenToggler").isOn = false;
+        Find<ResolutionSetter>("Menu").setFullscreen(false);
 
         Menu();
         Assert.Equal("1920 x 1080", Find<TMP_Dropdown>("ResolutionDropper").shownText);
-        Assert.True(Find<Toggle>("FullScreenToggler").isOn);
+        Assert.False(Find<Toggle>("FullScreenToggler").isOn);
     }
 
     [Fact]
