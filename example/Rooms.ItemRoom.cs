@@ -1,0 +1,69 @@
+// The host's part of the item room: the scene ItemGenerator, ItemRemover, Popuper, TutorialChecker and
+// NextLevelDoor run in, laid out with the names and child indexes they look up.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Rooms
+{
+    /// <summary>
+    /// An upgrade on offer: tagged "Upgrade", a solid collider for the player's touch, child 0 its shadow and
+    /// child 1 its popup, whose panel (child 0) holds the icon, the title and the description as children 0 to 2.
+    /// </summary>
+    public static GameObject Upgrade(int worldIndex, Vector3 at)
+    {
+        GameObject u = Make("Upgrade" + worldIndex, at, null, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        u.tag = "Upgrade";
+        var generator = u.AddComponent<ItemGenerator>();
+        generator.icons = Icons();
+        Set(generator, "worldIndex", worldIndex);
+        Make("Shadow", u.transform, typeof(SpriteRenderer));
+        GameObject popup = Make("Popup", new Vector3(0, 1.5f), u.transform, typeof(RectTransform));
+        GameObject panel = Make("Panel", popup.transform, typeof(RectTransform), typeof(Image));
+        Make("Icon", panel.transform, typeof(RectTransform), typeof(Image));
+        Make("Title", panel.transform, typeof(RectTransform), typeof(Text));
+        Make("Description", panel.transform, typeof(RectTransform), typeof(Text));
+        return u;
+    }
+
+    /// <summary>
+    /// The item room: the basics, the player in the hatch, the HUD with the arrow to the exit, the music,
+    /// three upgrades in a row above the player, ItemRemover, Popuper, the tutorial note for the first
+    /// room, the text of the choice, the exit door with its two panels and walls round the room.
+    /// </summary>
+    public static void ItemRoom()
+    {
+        Basics();
+        Player(Vector3.zero);
+        Hud(false);
+        GameObject.Find("ExitArrow").AddComponent<ExitPointer>().itemRoom = true;
+
+        GameObject music = Make("Music", null);
+        Sounds(music, 3);
+        music.GetComponents<AudioSource>()[1].enabled = false;
+        music.GetComponents<AudioSource>()[2].enabled = false;
+        music.AddComponent<IRSongStarter>();
+        music.AddComponent<DeathThemeStart>();
+
+        var upgrades = new GameObject[3];
+        var pops = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            upgrades[i] = Upgrade(i + 1, new Vector3(4 * i - 4, 2));
+            pops[i] = upgrades[i].transform.GetChild(1).gameObject;
+        }
+        GameObject remover = Make("ItemRemover", null, typeof(AudioSource), typeof(ItemRemover));
+        remover.GetComponent<AudioSource>().clip = Clip(1);
+        Set(remover.GetComponent<ItemRemover>(), "upgrades", upgrades);
+        Make("Popuper", null, typeof(Popuper)).GetComponent<Popuper>().pops = pops;
+        Make("TextManager", new Vector3(0, 4.5f), null, typeof(RectTransform), typeof(Text)).GetComponent<Text>().text = "Choose one";
+        Make("ItemTutorial", new Vector3(0, -1), null, typeof(RectTransform), typeof(Text), typeof(TutorialChecker));
+
+        GameObject exit = Door("ItemExitDoor", new Vector3(0, 6.5f), -0.5f, 0.5f, typeof(BoxCollider2D), typeof(AudioSource), typeof(NextLevelDoor));
+        exit.GetComponent<BoxCollider2D>().isTrigger = true;
+        exit.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
+        exit.GetComponent<AudioSource>().clip = Clip(1);
+        Wall(new Vector3(0, 7.5f), new Vector2(20, 1));
+        Wall(new Vector3(-10, 0), new Vector2(1, 16));
+        Wall(new Vector3(10, 0), new Vector2(1, 16));
+    }
+}
