@@ -266,8 +266,9 @@ public class ActiveItem : MonoBehaviour
             stunner.stunTime = stStunTime;
         }
         // Grows the trap at twice stSize per second, so it reaches full size in about half a
-        // second. After that stClone is cleared and the trap is no longer scaled here.
-        if (stClone != null)
+        // second. After that stClone is cleared and the trap is no longer scaled here; a trap spent
+        // while growing is left to Stunner to shrink.
+        if (stClone != null && stClone.GetComponent<Stunner>().uses > 0)
         {
             if (stClone.transform.localScale.x < stSize)
             {

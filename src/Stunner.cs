@@ -9,7 +9,8 @@ public class Stunner : MonoBehaviour
     /// <summary>
     /// uses counts down, so slots are filled from index 2 down to 0.
     /// </summary>
-    int uses = 3;
+    [HideInInspector]
+    public int uses = 3;
     [HideInInspector]
     public float size;
     [HideInInspector]
