@@ -104,4 +104,15 @@ public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
         Run(0.1f);
         Assert.False(Shown(3));
     }
+
+    [Fact]
+    public void EnteringTheItemRoomHealsAQuarterUpToMaxHealth()
+    {
+        foreach ((int health, int healed) in new[] { (30, 45), (50, 60) })
+        {
+            PlayerHealth.health = health;
+            ItemRoom(3);
+            Assert.Equal(healed, PlayerHealth.health);
+        }
+    }
 }

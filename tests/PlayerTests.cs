@@ -39,6 +39,7 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         {
             Run(0.02f);
         }
+        Assert.True(done());
     }
 
     [Fact]
@@ -71,5 +72,291 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         Run(0.1f);
         Assert.True(player.GetComponent<SpriteRenderer>().flipX);
         Assert.False(player.GetComponent<Animator>().GetBool("Moving"));
+    }
+
+    [Fact]
+    public void ReleasedChargeFiresAThornThatHurtsTheEnemyByItsCharge()
+    {
+        GameObject player = Room(() => Dummy(3, 2));
+        var shoot = player.GetComponent<PlayerShoot>();
+        Aim(3, 2);
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run(1);
+        Assert.Equal(2.5f, player.GetComponent<PlayerMove>().speed);
+        Assert.True(player.GetComponent<SpriteRenderer>().color.g < 1);
+
+        int damage = 2 + (int)(shoot.holdTime * 18);
+        Input.SetKey(KeyCode.Mouse0, false);
+        Run(0.02f);
+        Assert.Equal(damage, Find<PlayerBulletDie>("Thorn(Clone)").damage);
+        Assert.Equal(5, player.GetComponent<PlayerMove>().speed);
+        Run(1);
+        Assert.Equal(25 - damage, Find<EnemyHealth>("Dummy").health);
+        Assert.Null(Find("Thorn(Clone)"));
+    }
+
+    [Fact]
+    public void ThornsStopAtWallsAndTheShotCooldownBlocksTheNextRelease()
+    {
+        Room();
+        Aim(0, 9);
+        Hold(KeyCode.Mouse0, 0.1f);
+        Assert.NotNull(Find("Thorn(Clone)"));
+        Hold(KeyCode.Mouse0, 0.1f);
+        Run(1);
+        Assert.Null(Find("Thorn(Clone)"));
+        Assert.Equal(1, Find("Clones").GetComponentsInChildren<Transform>().Count(t => t.name == "HitParticles(Clone)"));
+    }
+
+    [Fact]
+    public void ChlorophyllRoundsMakeEveryThirdShotHealOnAnEnemyHitUpToMaxHealth()
+    {
+        UpgradeManager.activeUpgrades[0] = true;
+        Room(() => Dummy(0, 2, 100));
+        Aim(0, 2);
+        foreach ((int health, int healed) in new[] { (50, 50), (50, 50), (50, 55), (58, 58), (58, 58), (58, 60) })
+        {
+            PlayerHealth.health = health;
+            Hold(KeyCode.Mouse0, 0.1f);
+            Assert.Equal(health != healed, Find("ChlorophyllThorn(Clone)") != null);
+            Run(0.7f);
+            Assert.Equal(healed, PlayerHealth.health);
+        }
+    }
+
+    [Fact]
+    public void VenomThornsReplaceEveryShotAndPoisonTheEnemy()
+    {
+        UpgradeManager.activeUpgrades[3] = true;
+        Room(() => Dummy(0, 2, 100));
+        var dummy = Find<EnemyHealth>("Dummy");
+        Aim(0, 2);
+        Hold(KeyCode.Mouse0, 0.1f);
+        Assert.NotNull(Find("VenomThorn(Clone)"));
+        Run(0.5f);
+        Assert.True(dummy.poisoned);
+        Assert.Equal(5, dummy.poisonDamage);
+        int health = dummy.health;
+        Run(1);
+        Assert.True(dummy.health < health);
+    }
+
+    [Fact]
+    public void HeldShiftBurrowsSpendingTheTimerAndItRefillsAfterRelease()
+    {
+        UpgradeManager.activeUpgrades[8] = true;
+        Burrow.burrowTimer = 1.5f;
+        GameObject player = Room();
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run(0.5f);
+        Assert.False(player.GetComponent<Collider2D>().enabled);
+        Assert.False(player.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(1, Burrow.burrowTimer, 2);
+        Assert.Equal(1, Find<Slider>("BurrowBar").value, 1);
+
+        Input.SetKey(KeyCode.LeftShift, false);
+        Run(1);
+        Assert.True(player.GetComponent<Collider2D>().enabled);
+        Assert.True(player.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(1 + 0.5f / 1.75f, Burrow.burrowTimer, 1);
+    }
+
+    [Fact]
+    public void BurrowingIsFasterEndsWhenSpentAndRefillsOnlyWhileTheLevelIsNotDone()
+    {
+        UpgradeManager.activeUpgrades[8] = true;
+        GameObject player = Room();
+        Burrow.burrowTimer = 0.3f;
+        Input.SetKey(KeyCode.LeftShift, true);
+        Input.SetAxis("Horizontal", 1);
+        Run(0.1f);
+        float x = player.transform.position.x;
+        Run(0.1f);
+        Assert.Equal(x + 0.65f, player.transform.position.x, 3);
+        Run(0.2f);
+        Assert.True(player.GetComponent<Collider2D>().enabled);
+        Input.SetKey(KeyCode.LeftShift, false);
+
+        for (int i = 0; i < Enemies.childCount; i++)
+        {
+            UnityEngine.Object.Destroy(Enemies.GetChild(i).gameObject);
+        }
+        Run(2);
+        Assert.True(Burrow.burrowTimer <= 0);
+    }
+
+    [Fact]
+    public void SurfacingWithDepthChargeBlastsAndKnocksBackNearChasers()
+    {
+        UpgradeManager.activeUpgrades[6] = true;
+        UpgradeManager.activeUpgrades[8] = true;
+        Burrow.burrowTimer = 1.5f;
+        Room(() => Rooms.Chaser(new Vector3(2.5f, -2.5f), Enemies));
+        var chaser = Find<V2MoveToPlayer>("Chaser");
+        Hold(KeyCode.LeftShift, 0.2f);
+        Run(0.02f);
+        Assert.True(chaser.knocked);
+        Assert.Equal(15, chaser.GetComponent<EnemyHealth>().health);
+        Assert.True(chaser.GetComponent<Rigidbody2D>().velocity.x > 0);
+    }
+
+    [Fact]
+    public void AShotAtLowHealthKillsThePlayerAndBringsUpTheDeathScreen()
+    {
+        PlayerHealth.health = 3;
+        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
+        Run(6);
+
+        Assert.True(player.GetComponent<PlayerHealth>().dead);
+        Assert.False(player.GetComponent<PlayerShoot>().enabled);
+        Assert.Equal(0, Time.timeScale);
+        AudioSource[] music = Find("Music").GetComponents<AudioSource>();
+        Assert.False(music[0].enabled || music[1].enabled);
+        Assert.True(music[2].enabled);
+        Assert.All(Find("DeathButtons").GetComponentsInChildren<Image>(), i => Assert.Equal(1, i.color.a, 2));
+    }
+
+    [Fact]
+    public void IFramesSwallowTheRestOfABurstAndContactHurtsAndKnocksTheEnemyBack()
+    {
+        DifficutlyManagement.currentDifficulty = DifficutlyManagement.difficulties.Easy;
+        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
+        Assert.Equal(120, PlayerHealth.health);
+        Until(() => PlayerHealth.health < 120);
+        Run(0.6f);
+        Assert.Equal(117, PlayerHealth.health);
+
+        Find("Shooter").SetActive(false);
+        Run(0.5f);
+        V2MoveToPlayer chaser = Rooms.Chaser(new Vector3(2.5f, -2.5f), Enemies);
+        Until(() => chaser.knocked);
+        Assert.Equal(107, PlayerHealth.health);
+        Run(0.1f);
+        Assert.True(chaser.GetComponent<Rigidbody2D>().velocity.x > 1);
+    }
+
+    [Fact]
+    public void Mouse1RaisesTheCellWallThatTakesEnemyShotsInsteadOfThePlayer()
+    {
+        UpgradeManager.activeUpgrades[10] = true;
+        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
+        Hold(KeyCode.Mouse1, 0.02f);
+        Run(0.6f);
+        Transform wall = player.transform.GetChild(3);
+        Assert.True(player.GetComponent<ActiveItem>().sheildUp);
+        Assert.Equal(1, wall.localScale.x);
+        Assert.Equal("icon10", Find<Image>("Icon").sprite.name);
+        Assert.Equal((60 - 0.62f) / 60, Find<Slider>("ChargeBar").value, 3);
+
+        Until(() => wall.GetComponent<SpriteRenderer>().color.g == 0);
+        Run(2);
+        Assert.Equal(60, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void TheCooldownBlocksASecondUseTicksOnlyInAnUnfinishedLevelAndFlashesTheBarWhenOver()
+    {
+        UpgradeManager.activeUpgrades[10] = true;
+        Room();
+        Hold(KeyCode.Mouse1, 0.02f);
+        Run(1);
+        Hold(KeyCode.Mouse1, 0.02f);
+        Assert.Equal(58.9f, ActiveItem.currentCooldown, 1);
+
+        ActiveItem.currentCooldown = 0.1f;
+        Image backer = Find<Image>("Backer");
+        backer.color = Color.green;
+        Run(0.15f);
+        Assert.Equal(Color.white, backer.color);
+        Run(0.3f);
+        Assert.Equal(Color.green, backer.color);
+
+        Hold(KeyCode.Mouse1, 0.02f);
+        UnityEngine.Object.Destroy(Enemies.GetChild(0).gameObject);
+        UnityEngine.Object.Destroy(Enemies.GetChild(1).gameObject);
+        Run(0.1f);
+        float left = ActiveItem.currentCooldown;
+        Run(1);
+        Assert.Equal(left, ActiveItem.currentCooldown);
+    }
+
+    [Fact]
+    public void EnemyContactHitsTheCellWallAndALaserBreaksIt()
+    {
+        UpgradeManager.activeUpgrades[10] = true;
+        GameObject player = Room();
+        var item = player.GetComponent<ActiveItem>();
+        Hold(KeyCode.Mouse1, 0.02f);
+        Run(0.6f);
+        V2MoveToPlayer chaser = Rooms.Chaser(new Vector3(3, -2.5f), Enemies);
+        Until(() => chaser.knocked);
+        Assert.Equal(60, PlayerHealth.health);
+
+        GameObject laser = Rooms.Make("Laser", new Vector3(-1.1f, -2.5f), null, typeof(BoxCollider2D), typeof(LazerDamage));
+        laser.GetComponent<BoxCollider2D>().isTrigger = true;
+        Run(0.1f);
+        Assert.False(item.sheildUp);
+        Assert.Equal(60, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void Mouse1PlantsATreeThatDrawsChasersAndDiesOfTheirBumps()
+    {
+        UpgradeManager.activeUpgrades[11] = true;
+        GameObject player = Room(() =>
+        {
+            Rooms.Set(Find<ActiveItem>("Player"), "tMaxHealth", 20f);
+            Rooms.Chaser(new Vector3(-4, 1), Enemies);
+        });
+        Hold(KeyCode.Mouse1, 0.02f);
+        GameObject tree = Find("Tree(Clone)");
+        Assert.Equal(new Vector3(0, -1.7f), tree.transform.position);
+        Assert.Equal(Find("Clones").transform, tree.transform.parent);
+
+        var chaser = Find<V2MoveToPlayer>("Chaser");
+        Until(() => chaser.knocked);
+        Assert.Equal(0.5f, tree.GetComponentInChildren<Slider>().value);
+        Until(() => tree == null);
+        Assert.Equal(60, PlayerHealth.health);
+        Assert.False(player.GetComponent<ActiveItem>().treeActive);
+    }
+
+    [Fact]
+    public void ShootersAimAtTheTreeAndNoTreeGrowsWhereSomethingStands()
+    {
+        UpgradeManager.activeUpgrades[11] = true;
+        Room(() => Rooms.Wall(new Vector3(0, -1.5f), Vector2.one));
+        Hold(KeyCode.Mouse1, 0.02f);
+        Assert.Null(Find("Tree(Clone)"));
+        Assert.Equal(0, ActiveItem.currentCooldown);
+
+        Room(() => Rooms.Shooter(new Vector3(2, -1.7f), Enemies));
+        Hold(KeyCode.Mouse1, 0.02f);
+        Slider health = Find("Tree(Clone)").GetComponentInChildren<Slider>();
+        Until(() => health.value < 1);
+        Assert.Equal(60, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void StunTrapHoldsThreeEnemiesForStunTimeThenLetsThemGoAndGoes()
+    {
+        UpgradeManager.activeUpgrades[12] = true;
+        Room(() =>
+        {
+            Rooms.Shooter(new Vector3(-1.5f, -1), Enemies);
+            Rooms.Shooter(new Vector3(1.5f, -1), Enemies);
+            Rooms.Chaser(new Vector3(-2, -3.5f), Enemies);
+            Rooms.Chaser(new Vector3(2, -3.5f), Enemies);
+        });
+        Behaviour[] scripts = Enemies.gameObject.GetComponentsInChildren<Behaviour>().Where(b => b is V2MoveToPlayer || b is BurstShot).ToArray();
+        Hold(KeyCode.Mouse1, 0.02f);
+        Run(0.6f);
+        Assert.Equal(1, scripts.Count(s => s.enabled));
+        Assert.Equal(3, Enemies.gameObject.GetComponentsInChildren<Transform>().Count(t => t.name == "Stun(Clone)"));
+        Assert.All(scripts.Where(s => !s.enabled), s => Assert.Equal(Vector2.zero, s.GetComponent<Rigidbody2D>().velocity));
+
+        Run(1);
+        Assert.All(scripts, s => Assert.True(s.enabled));
+        Assert.Null(Find("Stun(Clone)") ?? Find("StunTrap(Clone)"));
     }
 }
