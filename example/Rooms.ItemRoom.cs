@@ -1,14 +1,10 @@
-// The host's part of the item room: the scene ItemGenerator, ItemRemover, Popuper, TutorialChecker and
-// NextLevelDoor run in, laid out with the names and child indexes they look up.
+// The host's part of the item room, laid out with the names and child indexes its scripts look up.
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Rooms
 {
-    /// <summary>
-    /// An upgrade on offer: tagged "Upgrade", a solid collider for the player's touch, child 0 its shadow and
-    /// child 1 its popup, whose panel (child 0) holds the icon, the title and the description as children 0 to 2.
-    /// </summary>
+    /// <summary>An upgrade on offer: child 1 its popup, whose panel (child 0) holds icon, title and description.</summary>
     public static GameObject Upgrade(int worldIndex, Vector3 at)
     {
         GameObject u = Make("Upgrade" + worldIndex, at, null, typeof(SpriteRenderer), typeof(BoxCollider2D));
@@ -25,11 +21,7 @@ public static partial class Rooms
         return u;
     }
 
-    /// <summary>
-    /// The item room: the basics, the player in the hatch, the HUD with the arrow to the exit, the music,
-    /// three upgrades in a row above the player, ItemRemover, Popuper, the tutorial note for the first
-    /// room, the text of the choice, the exit door with its two panels and walls round the room.
-    /// </summary>
+    /// <summary>The item room: the basics, the player in the hatch, HUD, music, three upgrades above the player and the exit door.</summary>
     public static void ItemRoom()
     {
         Basics();
@@ -55,7 +47,7 @@ public static partial class Rooms
         remover.GetComponent<AudioSource>().clip = Clip(1);
         Set(remover.GetComponent<ItemRemover>(), "upgrades", upgrades);
         Make("Popuper", null, typeof(Popuper)).GetComponent<Popuper>().pops = pops;
-        Make("TextManager", new Vector3(0, 4.5f), null, typeof(RectTransform), typeof(Text)).GetComponent<Text>().text = "Choose one";
+        Make("TextManager", new Vector3(0, 4.5f), null, typeof(RectTransform), typeof(Text));
         Make("ItemTutorial", new Vector3(0, -1), null, typeof(RectTransform), typeof(Text), typeof(TutorialChecker));
 
         GameObject exit = Door("ItemExitDoor", new Vector3(0, 6.5f), -0.5f, 0.5f, typeof(BoxCollider2D), typeof(AudioSource), typeof(NextLevelDoor));

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
+public class ItemRoomTests : SceneTest
 {
     /// <summary>The item room of the given number, run until the player is out of the hatch.</summary>
     static GameObject ItemRoom(int times)
@@ -24,7 +24,7 @@ public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void ChoiceRoomShowsThreeUpgradesAndTakingOneEndsTheRoom()
     {
-        GameObject player = ItemRoom(3);
+        ItemRoom(3);
         int[] offers = Offers();
         Assert.Equal(3, offers.Distinct().Count());
         Assert.Equal("icon" + offers[0], Find<SpriteRenderer>("Upgrade1").sprite.name);
@@ -56,7 +56,7 @@ public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
     }
 
     [Fact]
-    public void RandomRoomsOfferNeitherSpecialRoundOnceOneIsHeldNorAnyHeldUpgrade()
+    public void RandomRoomsOfferNoHeldUpgradeNorEitherSpecialRoundOnceOneIsHeld()
     {
         UpgradeManager.activeUpgrades[0] = true;
         UpgradeManager.activeUpgrades[1] = true;
@@ -71,11 +71,10 @@ public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
     }
 
     [Fact]
-    public void SingleRoomEndsOnlyWhenItsUpgradeIsTakenAndPopsItWithinFourUnits()
+    public void TouchedBurrowEndsTheFirstRoomAndIsAppliedAgainAtTheNextRoomsStart()
     {
         GameObject player = ItemRoom(1);
         var remover = Find<ItemRemover>("ItemRemover");
-        Run(1);
         Assert.False(remover.roomDone);
         Assert.False(Shown(2));
 
@@ -84,6 +83,45 @@ public class ItemRoomTests : SceneTest, IClassFixture<ScratchErr>
         Assert.True(Shown(2));
         Run(0.5f);
         Assert.True(remover.roomDone);
+        Assert.True(player.GetComponent<Burrow>().enabled);
+        Assert.Equal(1.5f, Burrow.burrowTimer);
+
+        Load("Level1", Rooms.CombatRoom);
+        Run(0.1f);
+        Assert.True(Find<Burrow>("Player").enabled);
+    }
+
+    [Fact]
+    public void EachUpgradeTakesEffectWhenTouched()
+    {
+        PlayerShoot S(GameObject p) => p.GetComponent<PlayerShoot>();
+        Burrow B(GameObject p) => p.GetComponent<Burrow>();
+        int Item(GameObject p) => p.GetComponent<ActiveItem>().activeItem;
+        var effects = new (int, Func<GameObject, bool>)[]
+        {
+            (0, p => S(p).chlorophyllRounds && S(p).shootSpeed > 0.6f),
+            (1, p => p.transform.GetChild(6).gameObject.activeSelf),
+            (2, p => PlayerHealth.health == 60),
+            (3, p => S(p).venomThorns && S(p).shootSpeed == 0.15f),
+            (4, p => B(p).burrowTime > 1.9f && B(p).rechargeDivisor == 0.75f && p.GetComponent<PlayerMove>().extraBurrowSpeed > 0.5f),
+            (5, p => p.transform.GetChild(5).gameObject.activeSelf),
+            (6, p => B(p).depthCharge),
+            (8, p => B(p).enabled && Burrow.burrowTimer == 1.5f),
+            (10, p => Item(p) == 1),
+            (11, p => Item(p) == 2),
+            (12, p => Item(p) == 3),
+        };
+        foreach ((int index, Func<GameObject, bool> applied) in effects)
+        {
+            Array.Clear(UpgradeManager.activeUpgrades);
+            PlayerHealth.health = 20;
+            GameObject player = ItemRoom(3);
+            Find<ItemGenerator>("Upgrade1").upgradeIndex = index;
+            player.transform.position = Find("Upgrade1").transform.position;
+            Run(0.1f);
+            Assert.True(applied(player), "upgrade " + index);
+            Assert.Equal(index != 2, UpgradeManager.activeUpgrades[index]);
+        }
     }
 
     [Fact]

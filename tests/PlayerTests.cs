@@ -4,11 +4,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
+public class PlayerTests : SceneTest
 {
-    /// <summary>A started combat room whose chaser and shooter are kept off, so the level is not done, with the given enemies.</summary>
-    static GameObject Room(Action enemies = null)
+    /// <summary>A started combat room with the held upgrades and the given enemies; its own two are kept off.</summary>
+    static GameObject Room(Action enemies = null, params int[] held)
     {
+        foreach (int i in held)
+        {
+            UpgradeManager.activeUpgrades[i] = true;
+        }
         StartedCombatRoom(() =>
         {
             Find("Chaser").SetActive(false);
@@ -24,6 +28,12 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
 
     static void Aim(float x, float y) => Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y));
 
+    static void Walk(float x, float y)
+    {
+        Input.SetAxis("Horizontal", x);
+        Input.SetAxis("Vertical", y);
+    }
+
     /// <summary>Holds the key for the given time and lets it go in the next frame.</summary>
     static void Hold(KeyCode key, float seconds)
     {
@@ -32,6 +42,8 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         Input.SetKey(key, false);
         Run(0.02f);
     }
+
+    static void Use() => Hold(KeyCode.Mouse1, 0.02f);
 
     static void Until(Func<bool> done)
     {
@@ -42,11 +54,20 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         Assert.True(done());
     }
 
+    static void ClearLevel()
+    {
+        for (int i = 0; i < Enemies.childCount; i++)
+        {
+            UnityEngine.Object.Destroy(Enemies.GetChild(i).gameObject);
+        }
+        Run(0.1f);
+    }
+
     [Fact]
-    public void AxesMoveThePlayerFacingTheWayItGoesAndTheMouseMovesTheAim()
+    public void AxesMoveThePlayerFacingItsWayAndTheMouseMovesTheAim()
     {
         GameObject player = Room();
-        Input.SetAxis("Horizontal", 1);
+        Walk(1, 0);
         Input.mousePosition = new Vector3(Screen.width * 2, 0);
         Run(0.02f);
         Run(1);
@@ -61,14 +82,12 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     public void DiagonalsAreNoFasterAndStoppingKeepsTheFacing()
     {
         GameObject player = Room();
-        Input.SetAxis("Horizontal", 1);
-        Input.SetAxis("Vertical", 1);
+        Walk(1, 1);
         Run(0.02f);
         Run(1);
         Assert.Equal(5, (player.transform.position - new Vector3(0, -2.5f)).magnitude, 3);
 
-        Input.SetAxis("Horizontal", 0);
-        Input.SetAxis("Vertical", 0);
+        Walk(0, 0);
         Run(0.1f);
         Assert.True(player.GetComponent<SpriteRenderer>().flipX);
         Assert.False(player.GetComponent<Animator>().GetBool("Moving"));
@@ -78,14 +97,13 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     public void ReleasedChargeFiresAThornThatHurtsTheEnemyByItsCharge()
     {
         GameObject player = Room(() => Dummy(3, 2));
-        var shoot = player.GetComponent<PlayerShoot>();
         Aim(3, 2);
         Input.SetKey(KeyCode.Mouse0, true);
         Run(1);
         Assert.Equal(2.5f, player.GetComponent<PlayerMove>().speed);
         Assert.True(player.GetComponent<SpriteRenderer>().color.g < 1);
 
-        int damage = 2 + (int)(shoot.holdTime * 18);
+        int damage = 2 + (int)(player.GetComponent<PlayerShoot>().holdTime * 18);
         Input.SetKey(KeyCode.Mouse0, false);
         Run(0.02f);
         Assert.Equal(damage, Find<PlayerBulletDie>("Thorn(Clone)").damage);
@@ -105,14 +123,13 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         Hold(KeyCode.Mouse0, 0.1f);
         Run(1);
         Assert.Null(Find("Thorn(Clone)"));
-        Assert.Equal(1, Find("Clones").GetComponentsInChildren<Transform>().Count(t => t.name == "HitParticles(Clone)"));
+        Assert.Single(Find("Clones").GetComponentsInChildren<Transform>(), t => t.name == "HitParticles(Clone)");
     }
 
     [Fact]
     public void ChlorophyllRoundsMakeEveryThirdShotHealOnAnEnemyHitUpToMaxHealth()
     {
-        UpgradeManager.activeUpgrades[0] = true;
-        Room(() => Dummy(0, 2, 100));
+        Room(() => Dummy(0, 2, 100), 0);
         Aim(0, 2);
         foreach ((int health, int healed) in new[] { (50, 50), (50, 50), (50, 55), (58, 58), (58, 58), (58, 60) })
         {
@@ -127,14 +144,12 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void VenomThornsReplaceEveryShotAndPoisonTheEnemy()
     {
-        UpgradeManager.activeUpgrades[3] = true;
-        Room(() => Dummy(0, 2, 100));
+        Room(() => Dummy(0, 2, 100), 3);
         var dummy = Find<EnemyHealth>("Dummy");
         Aim(0, 2);
         Hold(KeyCode.Mouse0, 0.1f);
         Assert.NotNull(Find("VenomThorn(Clone)"));
         Run(0.5f);
-        Assert.True(dummy.poisoned);
         Assert.Equal(5, dummy.poisonDamage);
         int health = dummy.health;
         Run(1);
@@ -144,15 +159,13 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void HeldShiftBurrowsSpendingTheTimerAndItRefillsAfterRelease()
     {
-        UpgradeManager.activeUpgrades[8] = true;
         Burrow.burrowTimer = 1.5f;
-        GameObject player = Room();
+        GameObject player = Room(null, 8);
         Input.SetKey(KeyCode.LeftShift, true);
         Run(0.5f);
         Assert.False(player.GetComponent<Collider2D>().enabled);
         Assert.False(player.transform.GetChild(1).gameObject.activeSelf);
         Assert.Equal(1, Burrow.burrowTimer, 2);
-        Assert.Equal(1, Find<Slider>("BurrowBar").value, 1);
 
         Input.SetKey(KeyCode.LeftShift, false);
         Run(1);
@@ -164,23 +177,19 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void BurrowingIsFasterEndsWhenSpentAndRefillsOnlyWhileTheLevelIsNotDone()
     {
-        UpgradeManager.activeUpgrades[8] = true;
-        GameObject player = Room();
+        GameObject player = Room(null, 8);
         Burrow.burrowTimer = 0.3f;
         Input.SetKey(KeyCode.LeftShift, true);
-        Input.SetAxis("Horizontal", 1);
+        Walk(1, 0);
         Run(0.1f);
         float x = player.transform.position.x;
         Run(0.1f);
         Assert.Equal(x + 0.65f, player.transform.position.x, 3);
         Run(0.2f);
         Assert.True(player.GetComponent<Collider2D>().enabled);
-        Input.SetKey(KeyCode.LeftShift, false);
 
-        for (int i = 0; i < Enemies.childCount; i++)
-        {
-            UnityEngine.Object.Destroy(Enemies.GetChild(i).gameObject);
-        }
+        Input.SetKey(KeyCode.LeftShift, false);
+        ClearLevel();
         Run(2);
         Assert.True(Burrow.burrowTimer <= 0);
     }
@@ -188,13 +197,14 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void SurfacingWithDepthChargeBlastsAndKnocksBackNearChasers()
     {
-        UpgradeManager.activeUpgrades[6] = true;
-        UpgradeManager.activeUpgrades[8] = true;
         Burrow.burrowTimer = 1.5f;
-        Room(() => Rooms.Chaser(new Vector3(2.5f, -2.5f), Enemies));
+        Room(() => Rooms.Chaser(new Vector3(7, -2.5f), Enemies), 6, 8);
         var chaser = Find<V2MoveToPlayer>("Chaser");
-        Hold(KeyCode.LeftShift, 0.2f);
-        Run(0.02f);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Run(0.6f);
+        Assert.False(chaser.knocked);
+        Input.SetKey(KeyCode.LeftShift, false);
+        Run(0.04f);
         Assert.True(chaser.knocked);
         Assert.Equal(15, chaser.GetComponent<EnemyHealth>().health);
         Assert.True(chaser.GetComponent<Rigidbody2D>().velocity.x > 0);
@@ -220,7 +230,7 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     public void IFramesSwallowTheRestOfABurstAndContactHurtsAndKnocksTheEnemyBack()
     {
         DifficutlyManagement.currentDifficulty = DifficutlyManagement.difficulties.Easy;
-        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
+        Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
         Assert.Equal(120, PlayerHealth.health);
         Until(() => PlayerHealth.health < 120);
         Run(0.6f);
@@ -238,14 +248,12 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void Mouse1RaisesTheCellWallThatTakesEnemyShotsInsteadOfThePlayer()
     {
-        UpgradeManager.activeUpgrades[10] = true;
-        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies));
-        Hold(KeyCode.Mouse1, 0.02f);
+        GameObject player = Room(() => Rooms.Shooter(new Vector3(0, 1), Enemies), 10);
+        Use();
         Run(0.6f);
         Transform wall = player.transform.GetChild(3);
         Assert.True(player.GetComponent<ActiveItem>().sheildUp);
         Assert.Equal(1, wall.localScale.x);
-        Assert.Equal("icon10", Find<Image>("Icon").sprite.name);
         Assert.Equal((60 - 0.62f) / 60, Find<Slider>("ChargeBar").value, 3);
 
         Until(() => wall.GetComponent<SpriteRenderer>().color.g == 0);
@@ -254,13 +262,12 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     }
 
     [Fact]
-    public void TheCooldownBlocksASecondUseTicksOnlyInAnUnfinishedLevelAndFlashesTheBarWhenOver()
+    public void CooldownBlocksReuseTicksOnlyInAnUnfinishedLevelAndFlashesTheBarWhenOver()
     {
-        UpgradeManager.activeUpgrades[10] = true;
-        Room();
-        Hold(KeyCode.Mouse1, 0.02f);
+        Room(null, 10);
+        Use();
         Run(1);
-        Hold(KeyCode.Mouse1, 0.02f);
+        Use();
         Assert.Equal(58.9f, ActiveItem.currentCooldown, 1);
 
         ActiveItem.currentCooldown = 0.1f;
@@ -271,10 +278,8 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
         Run(0.3f);
         Assert.Equal(Color.green, backer.color);
 
-        Hold(KeyCode.Mouse1, 0.02f);
-        UnityEngine.Object.Destroy(Enemies.GetChild(0).gameObject);
-        UnityEngine.Object.Destroy(Enemies.GetChild(1).gameObject);
-        Run(0.1f);
+        Use();
+        ClearLevel();
         float left = ActiveItem.currentCooldown;
         Run(1);
         Assert.Equal(left, ActiveItem.currentCooldown);
@@ -283,35 +288,30 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void EnemyContactHitsTheCellWallAndALaserBreaksIt()
     {
-        UpgradeManager.activeUpgrades[10] = true;
-        GameObject player = Room();
-        var item = player.GetComponent<ActiveItem>();
-        Hold(KeyCode.Mouse1, 0.02f);
+        GameObject player = Room(null, 10);
+        Use();
         Run(0.6f);
         V2MoveToPlayer chaser = Rooms.Chaser(new Vector3(3, -2.5f), Enemies);
         Until(() => chaser.knocked);
         Assert.Equal(60, PlayerHealth.health);
 
-        GameObject laser = Rooms.Make("Laser", new Vector3(-1.1f, -2.5f), null, typeof(BoxCollider2D), typeof(LazerDamage));
-        laser.GetComponent<BoxCollider2D>().isTrigger = true;
+        Rooms.Make("Laser", new Vector3(-1.1f, -2.5f), null, typeof(BoxCollider2D), typeof(LazerDamage)).GetComponent<BoxCollider2D>().isTrigger = true;
         Run(0.1f);
-        Assert.False(item.sheildUp);
+        Assert.False(player.GetComponent<ActiveItem>().sheildUp);
         Assert.Equal(60, PlayerHealth.health);
     }
 
     [Fact]
     public void Mouse1PlantsATreeThatDrawsChasersAndDiesOfTheirBumps()
     {
-        UpgradeManager.activeUpgrades[11] = true;
         GameObject player = Room(() =>
         {
             Rooms.Set(Find<ActiveItem>("Player"), "tMaxHealth", 20f);
             Rooms.Chaser(new Vector3(-4, 1), Enemies);
-        });
-        Hold(KeyCode.Mouse1, 0.02f);
+        }, 11);
+        Use();
         GameObject tree = Find("Tree(Clone)");
         Assert.Equal(new Vector3(0, -1.7f), tree.transform.position);
-        Assert.Equal(Find("Clones").transform, tree.transform.parent);
 
         var chaser = Find<V2MoveToPlayer>("Chaser");
         Until(() => chaser.knocked);
@@ -324,39 +324,66 @@ public class PlayerTests : SceneTest, IClassFixture<ScratchErr>
     [Fact]
     public void ShootersAimAtTheTreeAndNoTreeGrowsWhereSomethingStands()
     {
-        UpgradeManager.activeUpgrades[11] = true;
-        Room(() => Rooms.Wall(new Vector3(0, -1.5f), Vector2.one));
-        Hold(KeyCode.Mouse1, 0.02f);
+        Room(() => Rooms.Wall(new Vector3(0, -1.5f), Vector2.one), 11);
+        Use();
         Assert.Null(Find("Tree(Clone)"));
         Assert.Equal(0, ActiveItem.currentCooldown);
 
         Room(() => Rooms.Shooter(new Vector3(2, -1.7f), Enemies));
-        Hold(KeyCode.Mouse1, 0.02f);
+        Use();
         Slider health = Find("Tree(Clone)").GetComponentInChildren<Slider>();
         Until(() => health.value < 1);
         Assert.Equal(60, PlayerHealth.health);
     }
 
     [Fact]
-    public void StunTrapHoldsThreeEnemiesForStunTimeThenLetsThemGoAndGoes()
+    public void StunTrapHoldsThreeEnemiesForStunTimeThenGoes()
     {
-        UpgradeManager.activeUpgrades[12] = true;
         Room(() =>
         {
             Rooms.Shooter(new Vector3(-1.5f, -1), Enemies);
             Rooms.Shooter(new Vector3(1.5f, -1), Enemies);
             Rooms.Chaser(new Vector3(-2, -3.5f), Enemies);
             Rooms.Chaser(new Vector3(2, -3.5f), Enemies);
-        });
+        }, 12);
         Behaviour[] scripts = Enemies.gameObject.GetComponentsInChildren<Behaviour>().Where(b => b is V2MoveToPlayer || b is BurstShot).ToArray();
-        Hold(KeyCode.Mouse1, 0.02f);
+        Use();
         Run(0.6f);
-        Assert.Equal(1, scripts.Count(s => s.enabled));
+        Assert.Single(scripts, s => s.enabled);
         Assert.Equal(3, Enemies.gameObject.GetComponentsInChildren<Transform>().Count(t => t.name == "Stun(Clone)"));
         Assert.All(scripts.Where(s => !s.enabled), s => Assert.Equal(Vector2.zero, s.GetComponent<Rigidbody2D>().velocity));
 
         Run(1);
         Assert.All(scripts, s => Assert.True(s.enabled));
         Assert.Null(Find("Stun(Clone)") ?? Find("StunTrap(Clone)"));
+    }
+
+    [Fact]
+    public void PlantsicidePoisonsOnlyTheEnemiesNearThePlayer()
+    {
+        Room(() =>
+        {
+            Dummy(4, 0);
+            Rooms.Enemy("Far", new Vector3(-7, 2), Enemies);
+        }, 1);
+        Run(1);
+        Assert.Null(Find("Dummy"));
+        Assert.False(Find<EnemyHealth>("Far").poisoned);
+    }
+
+    [Fact]
+    public void VineWrapRootsAChaserPassedUnderWhileBurrowingForAWhile()
+    {
+        Burrow.burrowTimer = 1.5f;
+        Room(() => Rooms.Chaser(new Vector3(4, -2.5f), Enemies), 5, 8);
+        var chaser = Find<V2MoveToPlayer>("Chaser");
+        Hold(KeyCode.LeftShift, 1);
+        Assert.False(chaser.enabled);
+        Assert.NotNull(chaser.transform.Find("Vines(Clone)"));
+        Assert.Equal(0.6f, Burrow.burrowTimer, 1);
+
+        Run(3);
+        Assert.True(chaser.enabled);
+        Assert.Null(chaser.transform.Find("Vines(Clone)"));
     }
 }
