@@ -28,7 +28,7 @@ public class ItemRoomTests : SceneTest
         int[] offers = Offers();
         Assert.Equal(3, offers.Distinct().Count());
         Assert.Equal("icon" + offers[0], Find<SpriteRenderer>("Upgrade1").sprite.name);
-        Assert.NotEqual("", Find("Upgrade1").GetComponentsInChildren<Text>(true)[1].text);
+        Assert.NotEqual("", Find("Upgrade1").GetComponentsInChildren<Text>(true)[0].text);
         Assert.False(Shown(1));
 
         Input.SetAxis("Horizontal", -1);
