@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class EnemyTests : SceneTest
+{
+    static Transform Arena(Action<Transform> lay, float run = 3)
+    {
+        Transform holder = null;
+        Load("Level1", () => lay(holder = Rooms.Arena()));
+        Run(run);
+        return holder;
+    }
+
+    /// <summary>Runs the seconds and returns each clone of that name as it appears in Clones, with when and where.</summary>
+    static List<(float at, Vector3 from, Transform shot)> Shots(float seconds, string name = "EnemyBullet(Clone)")
+    {
+        var shots = new List<(float at, Vector3 from, Transform shot)>();
+        Transform clones = Find("Clones").transform;
+        for (int f = 1; f <= Math.Round(seconds / 0.02f); f++)
+        {
+            EngineLoop.Frame();
+            for (int i = 0; i < clones.childCount; i++)
+            {
+                Transform c = clones.GetChild(i);
+                if (c.name == name && !shots.Exists(s => s.shot == c)) shots.Add((f * 0.02f, c.position, c));
+            }
+        }
+        return shots;
+    }
+
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++) EngineLoop.Frame();
+    }
+
+    /// <summary>Degrees between two directions.</summary>
+    static float Off(Vector3 a, Vector3 b) => MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y) / a.magnitude / b.magnitude, -1, 1)) * Mathf.Rad2Deg;
+
+    static Vector3 Aim(Transform from) => new Vector3(0, -2.8f) - from.position;
+
+    static void Fire(Vector3 at, float hold)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(at);
+        Input.SetKey(KeyCode.Mouse0, true);
+        Run(hold);
+        Input.SetKey(KeyCode.Mouse0, false);
+    }
+
+    [Fact]
+    public void ChaserRunsAtThePlayerSlowsNearItAndDriftsForASecondWhenBumped()
+    {
+        V2MoveToPlayer chaser = null;
+        Arena(h => chaser = Rooms.Chaser(new Vector3(-5, 3), h));
+        var rb = chaser.GetComponent<Rigidbody2D>();
+        Transform player = Find("Player").transform;
+        Assert.Equal(3, rb.velocity.magnitude, 3);
+        Assert.InRange(Off(rb.velocity, player.position - chaser.transform.position), 0, 1);
+
+        Until(() => (player.position - chaser.transform.position).magnitude < 1.3f);
+        Assert.InRange(rb.velocity.magnitude, 0.1f, 2.5f);
+        Until(() => chaser.knocked);
+        Run(0.1f);
+        Assert.Equal(50, PlayerHealth.health);
+        Assert.InRange(Off(rb.velocity, chaser.transform.position - player.position), 0, 30);
+        Run(0.9f);
+        Assert.True(chaser.knocked);
+        Run(0.2f);
+        Assert.False(chaser.knocked);
+        Assert.Equal(0, rb.drag);
+    }
+
+    [Fact]
+    public void BlockedChaserGoesThroughTheDoorNodesTowardThePlayersSection()
+    {
+        V2MoveToPlayer chaser = null;
+        Arena(h =>
+        {
+            Rooms.Wall(new Vector3(-3, 0.5f), new Vector2(12, 0.5f));
+            Rooms.Wall(new Vector3(7.5f, 0.5f), new Vector2(3, 0.5f));
+            Rooms.Node(new Vector3(4.5f, 1.5f), 2, 1);
+            Rooms.Node(new Vector3(4.5f, -0.5f), 1, 2);
+            Rooms.Node(new Vector3(-5, 4), 2, 3);
+            Rooms.Section(new Vector3(0, -4), new Vector2(20, 9), 1);
+            Rooms.Section(new Vector3(0, 4.5f), new Vector2(20, 8), 2);
+            chaser = Rooms.Chaser(new Vector3(-3, 3), h);
+        }, 2.2f);
+        var sf = chaser.GetComponent<SectionFinder>();
+        Assert.Equal(2, sf.section);
+        Assert.Equal(1, Find<SectionFinder>("Player").section);
+        Assert.True(chaser.GetComponent<Rigidbody2D>().velocity.x > 2.5f);
+
+        Until(() => PlayerHealth.health < 60);
+        Assert.Equal(1, sf.section);
+        Assert.Equal(50, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void ChaserGoesForThePlantedTreeAndCowardsFleeTheNearPlayer()
+    {
+        UpgradeManager.activeUpgrades[11] = true;
+        V2MoveToPlayer chaser = null, cowering = null, open = null;
+        Arena(h =>
+        {
+            chaser = Rooms.Chaser(new Vector3(0, 6), h);
+            Rooms.Wall(new Vector3(-1.2f, -0.7f), new Vector2(1, 0.3f));
+            (cowering = Rooms.Chaser(new Vector3(-1.2f, -2.2f), h)).coward = true;
+            (open = Rooms.Chaser(new Vector3(1, -3.3f), h)).coward = true;
+        });
+        Assert.Equal(-2.2f, cowering.transform.position.y, 3);
+        Assert.True(cowering.transform.position.x < -1.5f);
+        Vector3 away = open.transform.position - new Vector3(1, -3.3f);
+        Assert.True(away.x > 0 && away.y < 0);
+
+        Input.SetKey(KeyCode.Mouse1, true);
+        Input.SetAxis("Horizontal", 1);
+        Run(0.5f);
+        Assert.NotNull(Find("Tree(Clone)"));
+        Vector2 v = chaser.GetComponent<Rigidbody2D>().velocity;
+        Assert.Equal(0, v.x, 3);
+        Assert.Equal(-3, v.y, 3);
+    }
+
+    [Fact]
+    public void BurstShooterFiresThreeShotsThenPausesAndHurtsThePlayer()
+    {
+        BurstShot gun = null;
+        Arena(h => gun = Rooms.Shooter(new Vector3(3, 0), h));
+        var shots = Shots(5);
+        Assert.Equal(6, shots.Count);
+        for (int i = 1; i < 6; i++)
+        {
+            Assert.InRange(shots[i].at - shots[i - 1].at, i == 3 ? 2 : 0.2f, i == 3 ? 2.05f : 0.25f);
+            Assert.InRange(Off(shots[i].shot.up, Aim(gun.transform)), 0, 10.5f);
+        }
+        Assert.Equal(54, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void ShootersHoldFireBeforeTheStartOffScreenAndBehindAWallAndSpareThemselves()
+    {
+        BurstShot gun = null;
+        EnemyHealth grunt = null;
+        Arena(h =>
+        {
+            gun = Rooms.Shooter(new Vector3(3, 0), h);
+            grunt = Rooms.Enemy("Grunt", new Vector3(1.5f, -1.4f), h).GetComponent<EnemyHealth>();
+            Rooms.Wall(new Vector3(-1.5f, 0), new Vector2(0.3f, 6));
+            Rooms.Shooter(new Vector3(-3, 1), h);
+            Rooms.Gunner<SniperShot>(new Vector3(-3, -1), h);
+            Rooms.Gunner<HomingShot>(new Vector3(-3, 2), h);
+            Rooms.Gunner<SpreadShot>(new Vector3(12, 0), h);
+        }, 0.5f);
+        Assert.Empty(Shots(1.5f));
+        var shots = Shots(4);
+        Assert.NotEmpty(shots);
+        Assert.All(shots, s => Assert.Equal(gun.transform.position, s.from));
+        Assert.Null(Find("Rocket(Clone)"));
+        Assert.Equal(25, gun.GetComponent<EnemyHealth>().health);
+        Assert.True(grunt.health < 25);
+    }
+
+    [Fact]
+    public void EnemyBulletsHitTheRaisedShieldInsteadOfThePlayer()
+    {
+        UpgradeManager.activeUpgrades[10] = true;
+        Arena(h => Rooms.Shooter(new Vector3(3, 0), h));
+        Input.SetKey(KeyCode.Mouse1, true);
+        Assert.NotEmpty(Shots(5));
+        Assert.Equal(60, PlayerHealth.health);
+        Assert.True(Find<ActiveItem>("Player").sheildUp);
+    }
+
+    [Fact]
+    public void EnemyBulletsWearDownTheTreeTheyAimAt()
+    {
+        UpgradeManager.activeUpgrades[11] = true;
+        Arena(h => Rooms.Shooter(new Vector3(3, 0), h));
+        Input.SetKey(KeyCode.Mouse1, true);
+        Run(5);
+        Assert.True(Find("Tree(Clone)").GetComponentInChildren<Slider>().value < 1);
+    }
+
+    [Fact]
+    public void ChaosShooterFiresOneShotAtThePlayerAndASlowerOneAway()
+    {
+        ChaosShoot gun = null;
+        Arena(h => gun = Rooms.Gunner<ChaosShoot>(new Vector3(3, 0), h), 0.5f);
+        var shots = Shots(4.5f);
+        Assert.Equal(4, shots.Count);
+        Assert.Equal(shots[0].at, shots[1].at);
+        Assert.InRange(shots[2].at - shots[0].at, 2, 2.1f);
+        Assert.InRange(Off(shots[0].shot.up, Aim(gun.transform)), 0, 20.5f);
+        Assert.InRange(Off(shots[1].shot.up, Aim(gun.transform)), 159.5f, 180);
+        Assert.Equal(2, shots[0].shot.GetComponent<BulletMove>().bulletSpeed);
+        Assert.Equal(0.5f, shots[1].shot.GetComponent<BulletMove>().bulletSpeed);
+    }
+}
