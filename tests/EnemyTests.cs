@@ -15,10 +15,10 @@ public class EnemyTests : SceneTest
         return holder;
     }
 
-    /// <summary>Runs the seconds and returns each clone of that name as it appears in Clones, with when and where.</summary>
-    static List<(float at, Vector3 from, Transform shot)> Shots(float seconds, string name = "EnemyBullet(Clone)")
+    /// <summary>Runs the seconds and returns each enemy bullet fired meanwhile (still unpushed), with when and where.</summary>
+    static List<(float at, Vector3 from, BulletMove shot)> Shots(float seconds)
     {
-        var shots = new List<(float at, Vector3 from, Transform shot)>();
+        var shots = new List<(float at, Vector3 from, BulletMove shot)>();
         Transform clones = Find("Clones").transform;
         for (int f = 1; f <= Math.Round(seconds / 0.02f); f++)
         {
@@ -26,7 +26,7 @@ public class EnemyTests : SceneTest
             for (int i = 0; i < clones.childCount; i++)
             {
                 Transform c = clones.GetChild(i);
-                if (c.name == name && !shots.Exists(s => s.shot == c)) shots.Add((f * 0.02f, c.position, c));
+                if (c.name == "EnemyBullet(Clone)" && c.GetComponent<Rigidbody2D>().velocity == Vector2.zero) shots.Add((f * 0.02f, c.position, c.GetComponent<BulletMove>()));
             }
         }
         return shots;
@@ -40,7 +40,7 @@ public class EnemyTests : SceneTest
     /// <summary>Degrees between two directions.</summary>
     static float Off(Vector3 a, Vector3 b) => MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y) / a.magnitude / b.magnitude, -1, 1)) * Mathf.Rad2Deg;
 
-    static Vector3 Aim(Transform from) => new Vector3(0, -2.8f) - from.position;
+    static Vector3 Aim(Vector3 from) => new Vector3(0, -2.8f) - from;
 
     static void Fire(Vector3 at, float hold)
     {
@@ -134,7 +134,7 @@ public class EnemyTests : SceneTest
         for (int i = 1; i < 6; i++)
         {
             Assert.InRange(shots[i].at - shots[i - 1].at, i == 3 ? 2 : 0.2f, i == 3 ? 2.05f : 0.25f);
-            Assert.InRange(Off(shots[i].shot.up, Aim(gun.transform)), 0, 10.5f);
+            Assert.InRange(Off(shots[i].shot.transform.up, Aim(gun.transform.position)), 0, 10.5f);
         }
         Assert.Equal(54, PlayerHealth.health);
     }
@@ -193,9 +193,113 @@ public class EnemyTests : SceneTest
         Assert.Equal(4, shots.Count);
         Assert.Equal(shots[0].at, shots[1].at);
         Assert.InRange(shots[2].at - shots[0].at, 2, 2.1f);
-        Assert.InRange(Off(shots[0].shot.up, Aim(gun.transform)), 0, 20.5f);
-        Assert.InRange(Off(shots[1].shot.up, Aim(gun.transform)), 159.5f, 180);
-        Assert.Equal(2, shots[0].shot.GetComponent<BulletMove>().bulletSpeed);
-        Assert.Equal(0.5f, shots[1].shot.GetComponent<BulletMove>().bulletSpeed);
+        Assert.InRange(Off(shots[0].shot.transform.up, Aim(gun.transform.position)), 0, 20.5f);
+        Assert.InRange(Off(shots[1].shot.transform.up, Aim(gun.transform.position)), 159.5f, 180);
+        Assert.Equal(2, shots[0].shot.bulletSpeed);
+        Assert.Equal(0.5f, shots[1].shot.bulletSpeed);
+    }
+
+    [Fact]
+    public void HomingRocketSteersAfterThePlayerAndBurstsOnItIntoTwelveBullets()
+    {
+        Arena(h => Rooms.Gunner<HomingShot>(new Vector3(3, 0), h).rocket.GetComponent<RocketMove>().turnSpeed = 100);
+        Until(() => Find("Rocket(Clone)"));
+        Input.SetAxis("Horizontal", -1);
+        Run(0.4f);
+        Input.SetAxis("Horizontal", 0);
+        var ring = Shots(3);
+        Assert.Equal(12, ring.Count);
+        Assert.All(ring, s => Assert.InRange((s.from - Find("Player").transform.position).magnitude, 0, 0.7f));
+        Assert.Equal(55, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void RocketSparesItsShooterForASecondAndBurstsIntoARingWhenItsLifeEnds()
+    {
+        HomingShot gun = null;
+        Arena(h =>
+        {
+            gun = Rooms.Gunner<HomingShot>(new Vector3(3, 0), h);
+            gun.rocketSpeed = 1;
+            gun.rocket.GetComponent<RocketDie>().lifetime = 2;
+            gun.GetComponent<EnemyHealth>().maxHealth = 100;
+        });
+        var health = gun.GetComponent<EnemyHealth>();
+        Until(() => Find("Rocket(Clone)"));
+        Transform rocket = Find("Rocket(Clone)").transform;
+        Run(0.7f);
+        rocket.position = gun.transform.position;
+        Run(0.1f);
+        Assert.True(rocket);
+        Assert.Equal(100, health.health);
+        Run(0.6f);
+        rocket.position = gun.transform.position;
+        Until(() => !rocket);
+        Assert.Equal(95, health.health);
+
+        var ring = Shots(4);
+        Assert.Equal(12, ring.Count);
+        Vector3 sum = Vector3.zero;
+        ring.ForEach(s => sum += s.shot.transform.up);
+        Assert.True(sum.magnitude < 0.01f && ring[11].at == ring[0].at);
+    }
+
+    [Fact]
+    public void SpreadShooterFiresAFanAndTheSniperOneFastHardShotAtThePlayer()
+    {
+        Arena(h =>
+        {
+            Rooms.Gunner<SpreadShot>(new Vector3(3, 0), h);
+            Rooms.Gunner<SniperShot>(new Vector3(-3, 0), h);
+        });
+        var shots = Shots(4);
+        var fan = shots.FindAll(s => s.from.x > 0).GetRange(0, 5);
+        var snipe = shots.Find(s => s.from.x < 0).shot;
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.Equal(fan[0].at, fan[i].at);
+            Assert.Equal(Math.Abs(i - 2) * 15, Off(fan[i].shot.transform.up, Aim(fan[i].from)), 2);
+        }
+        Assert.Equal(0, Off(snipe.transform.up, Aim(new Vector3(-3, 0))), 2);
+        Assert.Equal(8, snipe.bulletSpeed);
+    }
+
+    [Fact]
+    public void StunnedShootersFireNothingUntilReleased()
+    {
+        UpgradeManager.activeUpgrades[12] = true;
+        SpreadShot spread = null;
+        Arena(h =>
+        {
+            spread = Rooms.Gunner<SpreadShot>(new Vector3(2, -2.5f), h);
+            Rooms.Gunner<SniperShot>(new Vector3(-2, -2.5f), h);
+        });
+        Input.SetKey(KeyCode.Mouse1, true);
+        Run(0.4f);
+        Assert.False(spread.enabled);
+        Assert.Empty(Shots(0.7f));
+        var shots = Shots(3.5f);
+        Assert.True(spread.enabled);
+        Assert.Contains(shots, s => s.from.x < 0);
+        Assert.Contains(shots, s => s.from.x > 0);
+    }
+
+    [Fact]
+    public void HitsLowerTheEnemysHealthAndBarAndTheLastLeavesADeathEffect()
+    {
+        EnemyHealth grunt = null;
+        Arena(h => (grunt = Rooms.Enemy("Grunt", new Vector3(0, 1.5f), h).GetComponent<EnemyHealth>()).gameObject.AddComponent<EnemyBob>());
+        Fire(grunt.transform.position, 1);
+        Run(0.5f);
+        Assert.InRange(grunt.health, 4, 6);
+        Assert.Equal(grunt.health, grunt.GetComponentInChildren<Slider>().value);
+        Assert.Equal(grunt.g.Evaluate(grunt.health / 25f), grunt.transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().color);
+        Assert.InRange(grunt.transform.position.y, 1.4f, 1.6f);
+        Assert.NotEqual(1.5f, grunt.transform.position.y);
+
+        Fire(grunt.transform.position, 0.5f);
+        Run(0.5f);
+        Assert.False(grunt);
+        Assert.NotNull(Find("DeathEffect(Clone)"));
     }
 }
