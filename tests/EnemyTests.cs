@@ -152,7 +152,9 @@ public class EnemyTests : SceneTest
             Rooms.Shooter(new Vector3(-3, 1), h);
             Rooms.Gunner<SniperShot>(new Vector3(-3, -1), h);
             Rooms.Gunner<HomingShot>(new Vector3(-3, 2), h);
+            Rooms.Gunner<ChaosShoot>(new Vector3(-3, -2), h);
             Rooms.Gunner<SpreadShot>(new Vector3(12, 0), h);
+            Rooms.Shooter(new Vector3(12, 2), h);
         }, 0.5f);
         Assert.Empty(Shots(1.5f));
         var shots = Shots(4);
@@ -301,5 +303,92 @@ public class EnemyTests : SceneTest
         Run(0.5f);
         Assert.False(grunt);
         Assert.NotNull(Find("DeathEffect(Clone)"));
+    }
+
+    [Fact]
+    public void PoisonTicksUntilItsTimeEndsAndKeepsTheStrongerEffect()
+    {
+        UpgradeManager.activeUpgrades[1] = UpgradeManager.activeUpgrades[3] = true;
+        EnemyHealth grunt = null;
+        Arena(h =>
+        {
+            grunt = Rooms.Enemy("Grunt", new Vector3(0, 4), h, 500).GetComponent<EnemyHealth>();
+            Find<PlayerShoot>("Player").thornPoisonDamage = 20;
+        });
+        Fire(grunt.transform.position, 0.02f);
+        Until(() => grunt.poisoned);
+        Assert.Equal(479, grunt.health);
+        Run(1.1f);
+        Assert.Equal(439, grunt.health);
+
+        Input.SetAxis("Vertical", 1);
+        Run(0.3f);
+        Input.SetAxis("Vertical", -1);
+        Run(0.4f);
+        Input.SetAxis("Vertical", 0);
+        Assert.Equal(20, grunt.poisonDamage);
+        Run(3.5f);
+        Assert.False(grunt.poisoned);
+        int left = grunt.health;
+        Run(1);
+        Assert.Equal(left, grunt.health);
+        Assert.Equal(grunt.g.Evaluate(left / 500f), grunt.transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void BeatenBossFadesTheScreenToWhiteAndLoadsTheCredits()
+    {
+        Load("BossRoom", () => Rooms.BossRoom(15));
+        Run(3);
+        Fire(Find("Boss").transform.position, 1);
+        Run(1);
+        Assert.True(Find<EnemyHealth>("Boss").health <= 0);
+        Assert.Equal(0, Time.timeScale);
+        Assert.InRange(Find<Image>("FadeOut").color.a, 0.2f, 0.9f);
+        Assert.Null(Find("DeathEffect(Clone)"));
+        Run(2);
+        Assert.Equal("CreditScene", SceneManager.GetActiveScene().name);
+        Assert.True(FadeIn.fromBoss);
+    }
+
+    static void LaserSweep(int item, Action lay = null)
+    {
+        UpgradeManager.activeUpgrades[item] = true;
+        Load("BossRoom", () => { Rooms.BossRoom(); lay?.Invoke(); });
+        Run(3);
+        Input.SetKey(KeyCode.Mouse1, true);
+        Run(0.6f);
+        Find<Rigidbody2D>("Lazer").velocity = new Vector2(10, 0);
+        Run(1.6f);
+    }
+
+    [Fact]
+    public void LaserHurtsThePlayerOtherEnemiesAndTheTreeButNotTheBoss()
+    {
+        LaserSweep(11, () => Rooms.Enemy("Grunt", new Vector3(-4, -2.5f), Find("Enemies").transform, 100));
+        Assert.Equal(30, PlayerHealth.health);
+        Assert.Equal(70, Find<EnemyHealth>("Grunt").health);
+        Assert.Equal(200, Find<EnemyHealth>("Boss").health);
+        Assert.Equal(0.8f, Find("Tree(Clone)").GetComponentInChildren<Slider>().value, 3);
+    }
+
+    [Fact]
+    public void LaserBreaksTheCellWallAndSparesThePlayerBehindIt()
+    {
+        LaserSweep(10);
+        Assert.False(Find<ActiveItem>("Player").sheildUp);
+        Assert.Equal(60, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void BossSongRestartsFifteenSecondsIn()
+    {
+        Load("BossRoom", () => Rooms.BossRoom());
+        var song = Find<AudioSource>("Music");
+        Run(15.9f);
+        Assert.True(song.time > 15.8f);
+        Run(0.5f);
+        Assert.True(song.isPlaying);
+        Assert.InRange(song.time, 15.3f, 15.5f);
     }
 }
