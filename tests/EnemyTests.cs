@@ -7,12 +7,11 @@ using Xunit;
 
 public class EnemyTests : SceneTest
 {
-    static Transform Arena(Action<Transform> lay, float run = 3)
+    /// <summary>An arena with the given enemies, run for the seconds (the hatch opens at about 2.1).</summary>
+    static void Arena(Action<Transform> lay, float run = 3)
     {
-        Transform holder = null;
-        Load("Level1", () => lay(holder = Rooms.Arena()));
+        Load("Level1", () => lay(Rooms.Arena()));
         Run(run);
-        return holder;
     }
 
     /// <summary>Runs the seconds and returns each enemy bullet fired meanwhile (still unpushed), with when and where.</summary>
@@ -40,6 +39,7 @@ public class EnemyTests : SceneTest
     /// <summary>Degrees between two directions.</summary>
     static float Off(Vector3 a, Vector3 b) => MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y) / a.magnitude / b.magnitude, -1, 1)) * Mathf.Rad2Deg;
 
+    /// <summary>From a point to where the shooters aim: 0.3 below the player, who stands at (0, -2.5) after the hatch.</summary>
     static Vector3 Aim(Vector3 from) => new Vector3(0, -2.8f) - from;
 
     static void Fire(Vector3 at, float hold)
