@@ -10,7 +10,7 @@ public static partial class Rooms
         Basics();
         Player(Vector3.zero);
         Hud(false);
-        Music();
+        Music(typeof(PeacfulStarter));
         return Make("Enemies", null, typeof(LevelEndChecker)).transform;
     }
 

@@ -29,12 +29,7 @@ public static partial class Rooms
         Hud(false);
         GameObject.Find("ExitArrow").AddComponent<ExitPointer>().itemRoom = true;
 
-        GameObject music = Make("Music", null);
-        Sounds(music, 3);
-        music.GetComponents<AudioSource>()[1].enabled = false;
-        music.GetComponents<AudioSource>()[2].enabled = false;
-        music.AddComponent<IRSongStarter>();
-        music.AddComponent<DeathThemeStart>();
+        Music(typeof(IRSongStarter)).GetComponent<AudioSource>().clip = Clip(60);
 
         var upgrades = new GameObject[3];
         var pops = new GameObject[3];
@@ -50,12 +45,7 @@ public static partial class Rooms
         Make("TextManager", new Vector3(0, 4.5f), null, typeof(RectTransform), typeof(Text));
         Make("ItemTutorial", new Vector3(0, -1), null, typeof(RectTransform), typeof(Text), typeof(TutorialChecker));
 
-        GameObject exit = Door("ItemExitDoor", new Vector3(0, 6.5f), -0.5f, 0.5f, typeof(BoxCollider2D), typeof(AudioSource), typeof(NextLevelDoor));
-        exit.GetComponent<BoxCollider2D>().isTrigger = true;
-        exit.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
-        exit.GetComponent<AudioSource>().clip = Clip(1);
-        Wall(new Vector3(0, 7.5f), new Vector2(20, 1));
-        Wall(new Vector3(-10, 0), new Vector2(1, 16));
-        Wall(new Vector3(10, 0), new Vector2(1, 16));
+        Exit("ItemExitDoor", new Vector3(0, 6.5f), -0.5f, 0.5f, typeof(NextLevelDoor));
+        Walls();
     }
 }

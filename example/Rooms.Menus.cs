@@ -1,5 +1,5 @@
-// The host's menu scenes: the main menu, the pause menu added to a room, the credits, the tutorial and a
-// minimal item room with its exit, laid out with the names the scripts look up.
+// The host's menu scenes: the main menu, the pause menu added to a room, the credits and the tutorial,
+// laid out with the names the scripts look up.
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -7,13 +7,6 @@ using UnityEngine.UI;
 
 public static partial class Rooms
 {
-    static GameObject MenuCamera()
-    {
-        GameObject cam = Make("Main Camera", new Vector3(0, 0, -10), null, typeof(Camera), typeof(AudioSource));
-        cam.tag = "MainCamera";
-        return cam;
-    }
-
     static GameObject MenuUi(string name, Transform parent, params System.Type[] components)
     {
         var types = new System.Type[components.Length + 1];
@@ -41,7 +34,7 @@ public static partial class Rooms
     /// </summary>
     public static void MainMenu()
     {
-        MenuCamera().AddComponent<VolumeManager>().aM = new AudioMixer();
+        MainCamera().AddComponent<VolumeManager>().aM = new AudioMixer();
         Make("Difficulty", null, typeof(DifficutlyManagement)).GetComponent<DifficutlyManagement>().inMainMenu = true;
         Make("Menu", null, typeof(SceneSwitcher), typeof(ResolutionSetter));
         Transform panel = OptionsPanel(MenuUi("MenuCanvas", null).transform, new Vector2(0, 225), true).transform;
@@ -83,7 +76,7 @@ public static partial class Rooms
     /// </summary>
     public static void CreditScene()
     {
-        GameObject cam = MenuCamera();
+        GameObject cam = MainCamera();
         cam.AddComponent<CreditThemeLooper>();
         cam.GetComponent<AudioSource>().clip = Clip(70);
         cam.GetComponent<AudioSource>().Play();
@@ -97,47 +90,10 @@ public static partial class Rooms
     /// <summary>The tutorial: the player in the room with TutorialAni and the first level's door above.</summary>
     public static void Tutorial()
     {
-        MenuCamera();
-        Make("Clones", null);
-        Make("Difficulty", null, typeof(DifficutlyManagement));
+        Basics(false);
         Player(new Vector3(0, -2));
         Hud(false);
         Make("TutorialAnimation", null, typeof(TutorialAni));
-        GameObject door = Door("FirstLevelDoor", new Vector3(0, 5), -0.5f, 0.5f, typeof(BoxCollider2D), typeof(FirstLevelDoor));
-        door.GetComponent<BoxCollider2D>().isTrigger = true;
-        door.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
-    }
-
-    /// <summary>
-    /// A minimal item room to leave by: the player below three upgrade slots (worlds 1 to 3, each with a
-    /// popup holding icon, title and description), ItemRemover, the music started by IRSongStarter, and
-    /// ItemExitDoor above.
-    /// </summary>
-    public static void ItemRoomExit()
-    {
-        MenuCamera();
-        Make("Clones", null);
-        Make("Difficulty", null, typeof(DifficutlyManagement));
-        Player(new Vector3(0, -3));
-        Hud(false);
-        Make("Music", null, typeof(AudioSource), typeof(IRSongStarter)).GetComponent<AudioSource>().clip = Clip(60);
-        var upgrades = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            upgrades[i] = Make("Upgrade", new Vector3(3 * i - 3, 0), null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ItemGenerator));
-            upgrades[i].tag = "Upgrade";
-            upgrades[i].GetComponent<ItemGenerator>().icons = Icons();
-            Set(upgrades[i].GetComponent<ItemGenerator>(), "worldIndex", i + 1);
-            Make("Shadow", upgrades[i].transform);
-            GameObject popup = MenuUi("Popup", MenuUi("PopupCanvas", upgrades[i].transform).transform);
-            MenuUi("Icon", popup.transform, typeof(Image));
-            MenuUi("Title", popup.transform, typeof(Text));
-            MenuUi("Description", popup.transform, typeof(Text));
-        }
-        Set(Make("ItemRemover", null, typeof(AudioSource), typeof(ItemRemover)).GetComponent<ItemRemover>(), "upgrades", upgrades);
-        GameObject door = Door("ItemExitDoor", new Vector3(0, 5), -0.5f, 0.5f, typeof(BoxCollider2D), typeof(AudioSource), typeof(NextLevelDoor));
-        door.GetComponent<BoxCollider2D>().isTrigger = true;
-        door.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
-        door.GetComponent<AudioSource>().clip = Clip(1);
+        Exit("FirstLevelDoor", new Vector3(0, 5), -0.5f, 0.5f, typeof(FirstLevelDoor));
     }
 }

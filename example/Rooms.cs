@@ -116,14 +116,41 @@ public static partial class Rooms
         return d;
     }
 
-    /// <summary>The camera, Clones, the difficulty holder and the entry hatch below the origin.</summary>
-    public static void Basics()
+    public static GameObject MainCamera()
     {
         GameObject cam = Make("Main Camera", new Vector3(0, 0, -10), null, typeof(Camera), typeof(AudioSource));
         cam.tag = "MainCamera";
+        return cam;
+    }
+
+    /// <summary>The camera, Clones, the difficulty holder and, where the player enters by it, the hatch below the origin.</summary>
+    public static void Basics(bool hatch = true)
+    {
+        MainCamera();
         Make("Clones", null);
         Make("Difficulty", null, typeof(DifficutlyManagement));
-        Door("EntryDoor", new Vector3(-0.5f, -4), -1, 2, typeof(PlayerEntry), typeof(AudioSource)).GetComponent<AudioSource>().clip = Clip(1);
+        if (hatch)
+        {
+            Door("EntryDoor", new Vector3(-0.5f, -4), -1, 2, typeof(PlayerEntry), typeof(AudioSource)).GetComponent<AudioSource>().clip = Clip(1);
+        }
+    }
+
+    /// <summary>An exit: a door with a 2 by 1 trigger, its opening sound and the script that leads out.</summary>
+    public static GameObject Exit(string name, Vector3 at, float left, float right, Type script)
+    {
+        GameObject exit = Door(name, at, left, right, typeof(BoxCollider2D), typeof(AudioSource), script);
+        exit.GetComponent<BoxCollider2D>().isTrigger = true;
+        exit.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
+        exit.GetComponent<AudioSource>().clip = Clip(1);
+        return exit;
+    }
+
+    /// <summary>Walls above and to the sides of a room.</summary>
+    public static void Walls()
+    {
+        Wall(new Vector3(0, 7.5f), new Vector2(20, 1));
+        Wall(new Vector3(-10, 0), new Vector2(1, 16));
+        Wall(new Vector3(10, 0), new Vector2(1, 16));
     }
 
     /// <summary>
@@ -233,15 +260,15 @@ public static partial class Rooms
         buttons.SetActive(false);
     }
 
-    /// <summary>The music: 0 the level track, 1 the peaceful track, 2 the death theme; the last two start off.</summary>
-    public static GameObject Music()
+    /// <summary>The music: 0 the room's track, 1 the peaceful track, 2 the death theme; the last two start off.</summary>
+    public static GameObject Music(Type starter)
     {
         GameObject m = Make("Music", null);
         Sounds(m, 3);
         m.GetComponents<AudioSource>()[1].enabled = false;
         m.GetComponents<AudioSource>()[2].enabled = false;
         m.AddComponent<DeathThemeStart>();
-        m.AddComponent<PeacfulStarter>();
+        m.AddComponent(starter);
         return m;
     }
 
@@ -289,16 +316,11 @@ public static partial class Rooms
         Basics();
         Player(Vector3.zero);
         Hud();
-        Music();
+        Music(typeof(PeacfulStarter));
         GameObject enemies = Make("Enemies", null, typeof(LevelEndChecker));
         Chaser(new Vector3(-5, 3), enemies.transform);
         Shooter(new Vector3(5, 2), enemies.transform);
-        GameObject exit = Door("ExitDoor", new Vector3(0, 6.5f), 0.5f, -0.5f, typeof(BoxCollider2D), typeof(AudioSource), typeof(ToItemRoom));
-        exit.GetComponent<BoxCollider2D>().isTrigger = true;
-        exit.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
-        exit.GetComponent<AudioSource>().clip = Clip(1);
-        Wall(new Vector3(0, 7.5f), new Vector2(20, 1));
-        Wall(new Vector3(-10, 0), new Vector2(1, 16));
-        Wall(new Vector3(10, 0), new Vector2(1, 16));
+        Exit("ExitDoor", new Vector3(0, 6.5f), 0.5f, -0.5f, typeof(ToItemRoom));
+        Walls();
     }
 }

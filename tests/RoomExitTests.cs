@@ -101,7 +101,7 @@ public class RoomExitTests : FlowTest
         Assert.True(exit.GetChild(0).localPosition.x >= 1.5f);
 
         Input.SetAxis("Vertical", 1);
-        Assert.Equal("ItemRoom", RunOut(Rooms.ItemRoomExit).name);
+        Assert.Equal("ItemRoom", RunOut(Rooms.ItemRoom).name);
         Run(0.02f);
 
         Assert.Equal("3-4", Static(typeof(NextLevelDoor), "lowest") + "-" + Static(typeof(NextLevelDoor), "highest"));
@@ -139,10 +139,10 @@ public class RoomExitTests : FlowTest
     public void PickingAnUpgradeOpensTheItemRoomExitToALevelOfTheRange()
     {
         NextLevelDoor.setNewLevel(5, 6);
-        Load("ItemRoom", Rooms.ItemRoomExit);
+        Load("ItemRoom", Rooms.ItemRoom);
         Transform exit = Find("ItemExitDoor").transform;
         Input.SetAxis("Vertical", 1);
-        Run(1.2f);
+        Run(3.5f);
 
         Assert.True(Find<ItemRemover>("ItemRemover").roomDone);
         Assert.True(exit.GetChild(0).localPosition.x <= -1.5f);
@@ -153,8 +153,9 @@ public class RoomExitTests : FlowTest
     [Fact]
     public void ItemRoomExitStaysShutBeforeThePickAndLoadsEachEndOfTheRange()
     {
-        Load("ItemRoom", Rooms.ItemRoomExit);
-        Find("Player").transform.position = new Vector3(0, 5);
+        Load("ItemRoom", Rooms.ItemRoom);
+        Run(3);
+        Find("Player").transform.position = new Vector3(0, 6.5f);
         Run(4);
         Assert.Equal("ItemRoom", SceneManager.GetActiveScene().name);
         Assert.Equal(-0.5f, Find("ItemExitDoor").transform.GetChild(0).localPosition.x);
@@ -165,7 +166,7 @@ public class RoomExitTests : FlowTest
             UnityEngine.Random.InitState(seed);
             ItemGenerator.times = 1;
             NextLevelDoor.setNewLevel(3, 4);
-            Load("ItemRoom", Rooms.ItemRoomExit);
+            Load("ItemRoom", Rooms.ItemRoom);
             Input.SetAxis("Vertical", 1);
             loaded.Add(RunOut(null).buildIndex);
         }
