@@ -161,8 +161,6 @@ namespace UnityEngine
                 if (g.tag == tag && g.activeInHierarchy) list.Add(g);
             return list.ToArray();
         }
-
-        public bool CompareTag(string t) => tag == t;
     }
 
     public class Component : Object
@@ -174,7 +172,6 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => gameObject.tag == t;
     }
 
     public class Behaviour : Component
@@ -203,8 +200,6 @@ namespace UnityEngine
             foreach (Coroutine c in EngineLoop.routines)
                 if (c.owner == (object)this) c.done = true;
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -280,7 +275,6 @@ namespace UnityEngine
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform root => parentTransform == null ? this : parentTransform.root;
 
         public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
@@ -307,10 +301,8 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -344,8 +336,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void Translate(Vector3 by) => position += by;
-
         internal void SwapTo(Transform t)
         {
             t.localPosition = localPosition;
@@ -371,7 +361,6 @@ namespace UnityEngine
             get => localPosition;
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-        public Vector2 sizeDelta { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -383,7 +372,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + (e is TargetInvocationException t ? t.InnerException : e));
     }

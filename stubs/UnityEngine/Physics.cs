@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float drag;
-        public float mass = 1;
         internal Vector2 force;
         internal Vector2? target;
 
@@ -27,7 +26,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
         {
-            if (mode == ForceMode2D.Impulse) velocity += f / mass;
+            if (mode == ForceMode2D.Impulse) velocity += f;
             else force += f;
         }
 
@@ -43,7 +42,7 @@ namespace UnityEngine
             }
             else
             {
-                velocity += force / mass * dt;
+                velocity += force * dt;
                 velocity *= 1 / (1 + drag * dt);
                 position += velocity * dt;
             }
@@ -161,7 +160,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider.attachedRigidbody;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
@@ -171,8 +169,6 @@ namespace UnityEngine
     {
         public Collider2D collider;
         public float distance;
-        public Vector2 point;
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -214,7 +210,7 @@ namespace UnityEngine
                 float t = c.Cast(origin, d);
                 if (t >= 0 && t <= distance && t < best.distance)
                 {
-                    best = new RaycastHit2D { collider = c, distance = t, point = origin + d * t };
+                    best = new RaycastHit2D { collider = c, distance = t };
                 }
             }
             return best.collider != null ? best : default;
@@ -256,8 +252,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Notify(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                    Notify(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                    Notify(a, "OnCollisionEnter2D", new Collision2D { collider = b });
+                    Notify(b, "OnCollisionEnter2D", new Collision2D { collider = a });
                 }
             }
         }

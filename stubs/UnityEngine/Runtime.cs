@@ -12,8 +12,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time => (float)timeDouble;
-        public static float unscaledTime => (float)realtimeDouble;
-        public static float realtimeSinceStartup => (float)realtimeDouble;
         public static float timeSinceLevelLoad { get; internal set; }
     }
 
@@ -30,7 +28,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && lastKeys.Contains(key);
-        public static bool GetButton(string name) => buttons.Contains(name);
         public static bool GetButtonDown(string name) => buttons.Contains(name) && !lastButtons.Contains(name);
         public static float GetAxisRaw(string name) => axes.TryGetValue(name, out float v) ? v : 0;
 
@@ -166,7 +163,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters[name] = false;
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
