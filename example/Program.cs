@@ -20,11 +20,8 @@ SceneManager.LoadScene("Level1");
 float clock = 0;
 void Step(float seconds)
 {
-    for (int i = 0; i < (int)Math.Round(seconds / 0.02f); i++)
-    {
-        EngineLoop.Frame(0.02f);
-        clock += 0.02f;
-    }
+    EngineLoop.Run(seconds);
+    clock += seconds;
 }
 
 void Report()

@@ -224,18 +224,23 @@ namespace UnityEngine
             foreach (Rigidbody2D rb in EngineLoop.Live<Rigidbody2D>()) rb.Step(dt);
 
             var colliders = new List<Collider2D>();
+            var bodies = new List<Rigidbody2D>();
             foreach (Collider2D c in EngineLoop.Live<Collider2D>())
-                if (c.enabled) colliders.Add(c);
+            {
+                if (!c.enabled) continue;
+                colliders.Add(c);
+                bodies.Add(c.attachedRigidbody);
+            }
             var now = new HashSet<long>();
             var began = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 Collider2D a = colliders[i];
-                Rigidbody2D ra = a.attachedRigidbody;
+                Rigidbody2D ra = bodies[i];
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D b = colliders[j];
-                    Rigidbody2D rb = b.attachedRigidbody;
+                    Rigidbody2D rb = bodies[j];
                     if ((ra == null && rb == null) || (ra != null && ra == rb) || !a.Overlaps(b)) continue;
                     long key = a.id < b.id ? ((long)a.id << 32) | (uint)b.id : ((long)b.id << 32) | (uint)a.id;
                     now.Add(key);
