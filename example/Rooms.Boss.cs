@@ -62,7 +62,6 @@ public static partial class Rooms
         Make("FadeOut", null, typeof(RectTransform), typeof(Image), typeof(DeadEnd)).GetComponent<Image>().color = new Color(1, 1, 1, 0);
         GameObject music = GameObject.Find("Music");
         music.GetComponent<AudioSource>().clip = Clip(16);
-        music.GetComponent<AudioSource>().Play();
         music.AddComponent<BossSongLoop>();
     }
 }

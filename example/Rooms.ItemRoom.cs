@@ -29,7 +29,7 @@ public static partial class Rooms
         Hud(false);
         GameObject.Find("ExitArrow").AddComponent<ExitPointer>().itemRoom = true;
 
-        Music(typeof(IRSongStarter)).GetComponent<AudioSource>().clip = Clip(60);
+        Music(typeof(IRSongStarter));
 
         var upgrades = new GameObject[3];
         var pops = new GameObject[3];
@@ -39,7 +39,7 @@ public static partial class Rooms
             pops[i] = upgrades[i].transform.GetChild(1).gameObject;
         }
         GameObject remover = Make("ItemRemover", null, typeof(AudioSource), typeof(ItemRemover));
-        remover.GetComponent<AudioSource>().clip = Clip(1);
+        Effect(remover.GetComponent<AudioSource>(), 1);
         Set(remover.GetComponent<ItemRemover>(), "upgrades", upgrades);
         Make("Popuper", null, typeof(Popuper)).GetComponent<Popuper>().pops = pops;
         Make("TextManager", new Vector3(0, 4.5f), null, typeof(RectTransform), typeof(Text));

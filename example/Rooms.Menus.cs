@@ -54,6 +54,7 @@ public static partial class Rooms
     public static void PauseMenu()
     {
         GameObject canvas = MenuUi("PauseCanvas", null, typeof(AudioSource), typeof(ButtonSounds), typeof(PauseGame));
+        canvas.GetComponent<AudioSource>().playOnAwake = false;
         var sounds = canvas.GetComponent<ButtonSounds>();
         sounds.hoverSound = Clip(0.1f);
         sounds.clickSound = Clip(0.1f);
@@ -79,7 +80,6 @@ public static partial class Rooms
         GameObject cam = MainCamera();
         cam.AddComponent<CreditThemeLooper>();
         cam.GetComponent<AudioSource>().clip = Clip(70);
-        cam.GetComponent<AudioSource>().Play();
         GameObject canvas = MenuUi("CreditCanvas", null);
         MenuUi("Credits", canvas.transform, typeof(CreditsScroll)).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -600);
         MenuUi("Fade In", canvas.transform, typeof(Image), typeof(FadeIn)).GetComponent<Image>().color = new Color(1, 1, 1, 0);

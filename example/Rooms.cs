@@ -52,11 +52,18 @@ public static partial class Rooms
         return icons;
     }
 
+    /// <summary>A sound effect's source: its clip and no play on awake, so it sounds only when a script plays it.</summary>
+    public static void Effect(AudioSource source, float seconds)
+    {
+        source.clip = Clip(seconds);
+        source.playOnAwake = false;
+    }
+
     public static void Sounds(GameObject g, int count)
     {
         for (int i = 0; i < count; i++)
         {
-            g.AddComponent<AudioSource>().clip = Clip(2);
+            Effect(g.AddComponent<AudioSource>(), 2);
         }
     }
 
@@ -91,7 +98,7 @@ public static partial class Rooms
         var c = r.AddComponent<CircleCollider2D>();
         c.isTrigger = true;
         c.radius = 0.2f;
-        r.AddComponent<RocketMove>();
+        r.AddComponent<RocketMove>().turnSpeed = 180;
         var die = r.AddComponent<RocketDie>();
         die.bullet = Shot("EnemyBullet", 3, typeof(BulletDie));
         die.explodeEffect = Particles("Explosion");
@@ -131,7 +138,7 @@ public static partial class Rooms
         Make("Difficulty", null, typeof(DifficutlyManagement));
         if (hatch)
         {
-            Door("EntryDoor", new Vector3(-0.5f, -4), -1, 2, typeof(PlayerEntry), typeof(AudioSource)).GetComponent<AudioSource>().clip = Clip(1);
+            Effect(Door("EntryDoor", new Vector3(-0.5f, -4), -1, 2, typeof(PlayerEntry), typeof(AudioSource)).GetComponent<AudioSource>(), 1);
         }
     }
 
@@ -141,7 +148,7 @@ public static partial class Rooms
         GameObject exit = Door(name, at, left, right, typeof(BoxCollider2D), typeof(AudioSource), script);
         exit.GetComponent<BoxCollider2D>().isTrigger = true;
         exit.GetComponent<BoxCollider2D>().size = new Vector2(2, 1);
-        exit.GetComponent<AudioSource>().clip = Clip(1);
+        Effect(exit.GetComponent<AudioSource>(), 1);
         return exit;
     }
 
@@ -260,11 +267,17 @@ public static partial class Rooms
         buttons.SetActive(false);
     }
 
-    /// <summary>The music: 0 the room's track, 1 the peaceful track, 2 the death theme; the last two start off.</summary>
+    /// <summary>
+    /// The music, each track playing on awake: 0 the room's track, 1 the peaceful track, 2 the death theme;
+    /// the last two start off.
+    /// </summary>
     public static GameObject Music(Type starter)
     {
         GameObject m = Make("Music", null);
-        Sounds(m, 3);
+        for (int i = 0; i < 3; i++)
+        {
+            m.AddComponent<AudioSource>().clip = Clip(60);
+        }
         m.GetComponents<AudioSource>()[1].enabled = false;
         m.GetComponents<AudioSource>()[2].enabled = false;
         m.AddComponent<DeathThemeStart>();

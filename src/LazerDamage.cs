@@ -33,6 +33,11 @@ public class LazerDamage : MonoBehaviour
         {
             ph.damagePlayer(lDamage);
         }
+        else if (collision.tag == "Player")
+        {
+            // The pass the cell wall blocked spares the player once; the next one hurts again.
+            stopHit = false;
+        }
         else if (collision.tag == "Enemy" && collision.gameObject != boss)
         {
             collision.gameObject.GetComponent<EnemyHealth>().damageEnemy(lDamage);

@@ -79,9 +79,9 @@ public class PlayerEntry : MonoBehaviour
                 Vector2 newPos = Vector2.MoveTowards(pcamera.transform.position, player.transform.position, pm.speed * Time.unscaledDeltaTime);
                 pcamera.transform.position = new Vector3(newPos.x, newPos.y, pcamera.transform.position.z);
             }
-            else
+            else if (!done)
             {
-                // This branch runs every frame after arrival and re-enables the scripts each time.
+                // This branch runs once, on arrival, and hands control back.
                 done = true;
                 // Aim stays off if the game was paused during the intro. PauseGame.Resume turns it
                 // back on.

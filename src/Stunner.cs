@@ -18,6 +18,7 @@ public class Stunner : MonoBehaviour
     public GameObject stunPrefab;
     public GameObject smallStunPrefab;
     GameObject[] stuns = new GameObject[3];
+    GameObject[] smallStuns = new GameObject[3];
     GameObject[] enemies = new GameObject[3];
     float[] times = new float[3];
     bool once = true;
@@ -68,6 +69,7 @@ public class Stunner : MonoBehaviour
                         enemies[i].GetComponent<Animator>().enabled = true;
                     }
                     Destroy(stuns[i]);
+                    Destroy(smallStuns[i]);
                     enemies[i] = null;
                 }
             }
@@ -133,11 +135,11 @@ public class Stunner : MonoBehaviour
             {
                 enemies[uses - 1].GetComponent<SniperShot>().enabled = false;
             }
-            // Enemies with maxHealth 100 also get the small stun visual, though stuns only keeps
-            // the later prefab for removal.
+            // Enemies with maxHealth 100 also get the small stun visual, kept in smallStuns for
+            // removal.
             if(enemies[uses - 1].GetComponent<EnemyHealth>().maxHealth == 100)
             {
-                stuns[uses - 1] = Instantiate(smallStunPrefab, enemies[uses - 1].transform);
+                smallStuns[uses - 1] = Instantiate(smallStunPrefab, enemies[uses - 1].transform);
             }
             stuns[uses - 1] = Instantiate(stunPrefab, enemies[uses - 1].transform);
             uses--;

@@ -204,11 +204,12 @@ public class EnemyTests : SceneTest
     [Fact]
     public void HomingRocketSteersAfterThePlayerAndBurstsOnItIntoTwelveBullets()
     {
-        Arena(h => Rooms.Gunner<HomingShot>(new Vector3(3, 0), h).rocket.GetComponent<RocketMove>().turnSpeed = 100);
+        Arena(h => Rooms.Gunner<HomingShot>(new Vector3(3, 0), h));
         Until(() => Find("Rocket(Clone)"));
         Input.SetAxis("Horizontal", -1);
-        Run(0.4f);
+        Run(0.32f);
         Input.SetAxis("Horizontal", 0);
+        Assert.Equal(-1.5f, Find("Player").transform.position.x, 1);
         var ring = Shots(3);
         Assert.Equal(12, ring.Count);
         Assert.All(ring, s => Assert.InRange((s.from - Find("Player").transform.position).magnitude, 0, 0.7f));
@@ -373,11 +374,15 @@ public class EnemyTests : SceneTest
     }
 
     [Fact]
-    public void LaserBreaksTheCellWallAndSparesThePlayerBehindIt()
+    public void LaserBreaksTheCellWallAndSparesThePlayerBehindItOnlyOnce()
     {
         LaserSweep(10);
         Assert.False(Find<ActiveItem>("Player").sheildUp);
         Assert.Equal(60, PlayerHealth.health);
+
+        Find<Rigidbody2D>("Lazer").velocity = new Vector2(-10, 0);
+        Run(1.6f);
+        Assert.Equal(30, PlayerHealth.health);
     }
 
     [Fact]

@@ -221,9 +221,15 @@ public class PlayerTests : SceneTest
         Assert.False(player.GetComponent<PlayerShoot>().enabled);
         Assert.Equal(0, Time.timeScale);
         AudioSource[] music = Find("Music").GetComponents<AudioSource>();
-        Assert.False(music[0].enabled || music[1].enabled);
-        Assert.True(music[2].enabled);
+        Assert.False(music[0].isPlaying || music[1].isPlaying);
+        Assert.True(music[2].isPlaying);
         Assert.All(Find("DeathButtons").GetComponentsInChildren<Image>(), i => Assert.Equal(1, i.color.a, 2));
+
+        Vector3 aim = player.transform.GetChild(0).localPosition;
+        Aim(3, 2);
+        Hold(KeyCode.Mouse0, 0.1f);
+        Assert.Null(Find("Thorn(Clone)"));
+        Assert.Equal(aim, player.transform.GetChild(0).localPosition);
     }
 
     [Fact]
@@ -356,6 +362,20 @@ public class PlayerTests : SceneTest
         Run(1);
         Assert.All(scripts, s => Assert.True(s.enabled));
         Assert.Null(Find("Stun(Clone)") ?? Find("StunTrap(Clone)"));
+    }
+
+    [Fact]
+    public void StunTrapKeepsABigEnemysSmallMarkWhileHeldAndRemovesBothMarksOnRelease()
+    {
+        Room(() => Dummy(0, -3.5f, 100), 12);
+        Transform dummy = Find("Dummy").transform;
+        Use();
+        Run(0.6f);
+        Assert.NotNull(dummy.Find("SmallStun(Clone)"));
+        Assert.NotNull(dummy.Find("Stun(Clone)"));
+
+        Run(1);
+        Assert.Null(dummy.Find("SmallStun(Clone)") ?? dummy.Find("Stun(Clone)"));
     }
 
     [Fact]

@@ -90,11 +90,12 @@ public class RoomExitTests : FlowTest
         StartedCombatRoom();
         AudioSource[] music = Find("Music").GetComponents<AudioSource>();
         Transform exit = Find("ExitDoor").transform;
+        Assert.True(music[0].isPlaying);
         KillEnemies();
         Run(1.5f);
 
         Assert.True(Find<LevelEndChecker>("Enemies").levelDone);
-        Assert.True(music[1].enabled);
+        Assert.True(music[1].isPlaying);
         Assert.True(music[0].volume < 1);
         Assert.True(Find<Image>("ExitArrow").color.a >= 1);
         Assert.True(exit.GetChild(1).localPosition.x <= -1.5f);
@@ -122,7 +123,7 @@ public class RoomExitTests : FlowTest
         Assert.False(Find<LevelEndChecker>("Enemies").levelDone);
         Assert.Equal(-0.5f, Find("ExitDoor").transform.GetChild(1).localPosition.x);
         Assert.Equal(0, Find<Image>("ExitArrow").color.a);
-        Assert.False(Find("Music").GetComponents<AudioSource>()[1].enabled);
+        Assert.False(Find("Music").GetComponents<AudioSource>()[1].isPlaying);
     }
 
     [Fact]

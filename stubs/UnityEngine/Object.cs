@@ -91,6 +91,7 @@ namespace UnityEngine
             else
             {
                 foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>(true)) mb.StopAllCoroutines();
+                foreach (AudioSource a in GetComponentsInChildren<AudioSource>(true)) a.awake = false;
             }
         }
 
@@ -177,8 +178,19 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                m_Enabled = value;
+                Switched();
+            }
+        }
         public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
+
+        /// <summary>Told when the behaviour is switched on or off.</summary>
+        internal virtual void Switched() { }
     }
 
     public class MonoBehaviour : Behaviour

@@ -189,10 +189,15 @@ namespace UnityEngine
         public static float volume { get; set; } = 1;
     }
 
-    /// <summary>Plays in real time from its time; stops at the clip's end; silent while the listener is paused.</summary>
+    /// <summary>
+    /// Plays in real time from its time; stops at the clip's end; silent while the listener is paused. With
+    /// playOnAwake it starts when its object becomes active in the scene or it is switched on again.
+    /// </summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
+        public bool playOnAwake = true;
+        internal bool awake;
         public float pitch = 1;
         public float volume = 1;
         public bool ignoreListenerPause;
@@ -201,6 +206,20 @@ namespace UnityEngine
         float oneShotLeft;
 
         public bool isPlaying => isActiveAndEnabled && (playing || oneShotLeft > 0);
+
+        /// <summary>The first time the source is on in the scene since it was last off.</summary>
+        internal void Awaken()
+        {
+            if (awake || !isActiveAndEnabled || !gameObject.InScene) return;
+            awake = true;
+            if (playOnAwake) Play();
+        }
+
+        internal override void Switched()
+        {
+            if (enabled) Awaken();
+            else awake = false;
+        }
 
         public void Play()
         {
