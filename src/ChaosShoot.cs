@@ -90,7 +90,7 @@ public class ChaosShoot : MonoBehaviour
             // Wider spread when extraCrazy: an int Random.Range excludes its max, so 60..130 gives
             // -30..+40 degrees around straight.
             angleToPlayer = Mathf.Atan2(vectorToPlayer.y, vectorToPlayer.x) * Mathf.Rad2Deg - Random.Range(60, 131);
-            angleAwayPlayer = Mathf.Atan2(vectorToPlayer.y, vectorToPlayer.x) * Mathf.Rad2Deg - Random.Range(50, 131) + 180;
+            angleAwayPlayer = Mathf.Atan2(vectorToPlayer.y, vectorToPlayer.x) * Mathf.Rad2Deg - Random.Range(60, 131) + 180;
         }
         else
         {

@@ -75,6 +75,7 @@ public class FirstLevelDoor : MonoBehaviour{
     /// </summary>
     public void loadFirstLevel(){
         Time.timeScale = 1;
+        AudioListener.pause = false;
         Burrow.burrowTimer = 0;
         ActiveItem.currentCooldown = 0;
         PlayerHealth.health = 0;

@@ -108,6 +108,10 @@ public class NextLevelDoor : MonoBehaviour{
     IEnumerator walkOut(){
         yield return new WaitForSecondsRealtime(3);
 
+        // A pause taken during the walk ends with the room, so the next one starts running.
+        Time.timeScale = 1;
+        AudioListener.pause = false;
+
         // For example with lowest 2 and highest 4 this loads build index 2, 3 or 4.
         SceneManager.LoadScene(Random.Range(lowest, highest + 1));
     }

@@ -75,6 +75,8 @@ public class PauseGame : MonoBehaviour
 
         // Reset Faders
 
+        // A fadeIn still running would turn them white again after the resume.
+        StopAllCoroutines();
         for (int i = 0; i < fIS.Length; i++)
         {
             fIS[i].color = new Color(fIS[i].color.r, fIS[i].color.g, fIS[i].color.b, 0f);

@@ -81,6 +81,8 @@ public class PlayerShoot : MonoBehaviour
             sr.color = Color.white;
             pm.speed = defualtSpeed;
             holdTime = 0;
+            aS2.Stop();
+            maxed = false;
         }
         else if (Input.GetKey(KeyCode.Mouse0) && currentShootTime <= 0 && !PauseGame.gameIsPaused)
         {

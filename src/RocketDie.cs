@@ -18,6 +18,7 @@ public class RocketDie : MonoBehaviour
     [HideInInspector]
     public GameObject parent;
     private Transform cloneHolder;
+    private bool exploded;
 
     private void Start()
     {
@@ -88,8 +89,18 @@ public class RocketDie : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Runs once: a rocket that meets a second thing, or whose lifetime ends, before the deferred
+    /// Destroy does not explode again.
+    /// </summary>
     private void explode()
     {
+        if (exploded)
+        {
+            return;
+        }
+        exploded = true;
+
         Destroy(Instantiate(explodeEffect, transform.position, Quaternion.identity, cloneHolder), 3f);
 
         // 12 bullets at 30 degree steps (0..330), the first aimed at the player, so a full circle.

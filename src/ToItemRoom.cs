@@ -135,6 +135,9 @@ public class ToItemRoom : MonoBehaviour{
         // bounds.
         NextLevelDoor.setNewLevel(lowestChance, highestChance);
         IRSongStarter.startTime = timePassed;
+        // A pause taken during the walk ends with the room, so the item room starts running.
+        Time.timeScale = 1;
+        AudioListener.pause = false;
         SceneManager.LoadScene("ItemRoom");
     }
 }

@@ -18,8 +18,8 @@ public class VineWrap : MonoBehaviour
     {
         b = transform.parent.gameObject.GetComponent<Burrow>();
         pm = transform.parent.gameObject.GetComponent<PlayerMove>();
-        // The bonus speed is added once per Start, so each instance stacks another 0.3.
-        pm.extraBurrowSpeed += .3f;
+        // The bonus speed is added once per Start, so each instance stacks another speedupPrecent.
+        pm.extraBurrowSpeed += speedupPrecent;
         cloneHolder = GameObject.Find("Clones").GetComponent<Transform>();
         if (cloneHolder == null)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -214,6 +215,18 @@ public class EnemyTests : SceneTest
         Assert.Equal(12, ring.Count);
         Assert.All(ring, s => Assert.InRange((s.from - Find("Player").transform.position).magnitude, 0, 0.7f));
         Assert.Equal(55, PlayerHealth.health);
+    }
+
+    [Fact]
+    public void RocketMeetingThePlayerAndAWallAtOnceBurstsOnce()
+    {
+        Arena(h => Rooms.Gunner<HomingShot>(new Vector3(3, 0), h));
+        Until(() => Find("Rocket(Clone)"));
+        Rooms.Wall(new Vector3(0, -2.5f), new Vector2(1, 1));
+        Find("Rocket(Clone)").transform.position = new Vector3(0, -2.5f);
+        Assert.Equal(12, Shots(1).Count);
+        Transform clones = Find("Clones").transform;
+        Assert.Single(Enumerable.Range(0, clones.childCount), i => clones.GetChild(i).name == "Explosion(Clone)");
     }
 
     [Fact]

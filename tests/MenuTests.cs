@@ -182,6 +182,15 @@ public class MenuTests : FlowTest
         Assert.Equal((1f, false, false), (Time.timeScale, AudioListener.pause, pause.buttonHolder.activeSelf));
         Assert.Equal(0, pause.faders[4].GetComponent<Image>().color.a);
         Assert.True(Find<MouseFollow>("Aim").enabled);
+
+        // Resumed before the fade ends, the faders stay clear.
+        Input.SetButton("Cancel", true);
+        Run(0.02f);
+        Input.SetButton("Cancel", false);
+        Run(0.04f);
+        Press("Cancel");
+        Assert.False(PauseGame.gameIsPaused);
+        Assert.Equal(0, pause.faders[4].GetComponent<Image>().color.a);
     }
 
     [Fact]
