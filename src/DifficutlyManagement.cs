@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class DifficutlyManagement : MonoBehaviour
 {
-    [Tooltip("Name of object that has TMP_Dropper component attached")]
+    [Tooltip("Name of object that has TMP_Dropdown component attached")]
     public string difficultyDropDownName = "DifficultyDropper";
     [Tooltip("Name of object that has TMP_Text component attached")]
     public string descriptionTextName = "Description";
@@ -58,7 +58,7 @@ public class DifficutlyManagement : MonoBehaviour
             difficultyDropdown = GameObject.Find(difficultyDropDownName).GetComponent<TMP_Dropdown>();
             if(difficultyDropdown == null)
             {
-                Debug.LogError("Could not find object with name \"" + difficultyDropDownName + "\" with TMP_Dropper component attached");
+                Debug.LogError("Could not find object with name \"" + difficultyDropDownName + "\" with TMP_Dropdown component attached");
             }
 
             descriptionText = GameObject.Find(descriptionTextName).GetComponent<TMP_Text>();

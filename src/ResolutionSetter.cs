@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class ResolutionSetter : MonoBehaviour
 {
-    [Tooltip("Name of object that has TMP_Dropper component attached")]
+    [Tooltip("Name of object that has TMP_Dropdown component attached")]
     public string resolutionDropDownName = "ResolutionDropper";
 
     [Tooltip("Name of object that has Toggle component attached")]
@@ -29,13 +29,13 @@ public class ResolutionSetter : MonoBehaviour
         resolutionDropdown = GameObject.Find(resolutionDropDownName).GetComponent<TMP_Dropdown>();
         if (resolutionDropdown == null)
         {
-            Debug.LogError("Could not find object with name \"" + resolutionDropDownName + "\" with TMP_Dropper component attached");
+            Debug.LogError("Could not find object with name \"" + resolutionDropDownName + "\" with TMP_Dropdown component attached");
         }
 
         toggler = GameObject.Find(fullscreenToggleName).GetComponent<Toggle>();
         if (toggler == null)
         {
-            Debug.LogError("Could not find object with name \"" + fullscreenToggleName + "\" with TMP_Dropper component attached");
+            Debug.LogError("Could not find object with name \"" + fullscreenToggleName + "\" with Toggle component attached");
         }
 
         // Keeps only width and height, so modes that differ only in refresh rate collapse into one
