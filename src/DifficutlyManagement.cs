@@ -17,7 +17,7 @@ public class DifficutlyManagement : MonoBehaviour
     /// <summary>
     /// Array index matches the order of the difficulties enum: Nightmare, Classic, Easy, SuperEasy.
     /// </summary>
-    [Header("ONLY EDIT THESE ARRAYS IN THE MAIN MENU FIFTH")]
+    [Header("ONLY EDIT THESE ARRAYS IN THE MAIN MENU SCENE")]
     [SerializeField]
     private int[] difficultyHealths = { 1, 60, 120, 240 };
     [SerializeField]
