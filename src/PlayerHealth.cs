@@ -37,7 +37,7 @@ public class PlayerHealth : MonoBehaviour
     void Start()
     {
         // Max health comes from the difficulty table, indexed by the current difficulty.
-        maxHealth = (int)DifficutlyManagement.staticHealths[(int)DifficutlyManagement.currentDifficulty];
+        maxHealth = DifficutlyManagement.staticHealths[(int)DifficutlyManagement.currentDifficulty];
 
         aS = GetComponents<AudioSource>()[1];
         aS2 = GetComponents<AudioSource>()[3];
